@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DorraTec.Client.UI;
+using DorraTec.Data;
+
+namespace DorraTec.Client
+{
+    /// <summary>
+    /// This type only gives LoadPrefabs a name to register for the left battle-unit prefab.
+    /// </summary>
+    class BattleUnitLeftUI
+    {
+    }
+}
