@@ -39,6 +39,8 @@ namespace DorraTec.Data
 		/// Sets SpeedBuff to a zero value so that Restore leaves the base speed untouched until a
 		/// buff is set.
 		/// </summary>
+		public Exp() : this(1, 0, 0) { }
+
 		public Exp(int level, double currentExp, double maxExp)
 		{
 			Level = level;

@@ -401,7 +401,7 @@ namespace DorraTec.Data
         /// <param name="text">带颜色效果的文本</param>
         /// <param name="colorId">颜色名称</param>
         /// <returns>加色之后的文本</returns>
-        public static string GetColoredText(string text, int colorId)
+        public static string GetColoredText(this string text, int colorId)
         {
             var colorStr = GetColorById(colorId);
             return $"<color={colorStr}>{text}</color>";
@@ -413,7 +413,7 @@ namespace DorraTec.Data
         /// <param name="text">带颜色效果的文本</param>
         /// <param name="color">颜色名称</param>
         /// <returns>加色之后的文本</returns>
-        public static string GetColoredText(string text, string color)
+        public static string GetColoredText(this string text, string color)
         {
             return $"<color={color}>{text}</color>";
         }

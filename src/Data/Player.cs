@@ -225,7 +225,7 @@ namespace DorraTec.Data
          var zhongZuData = GameData.Instance.ZhongZus.Find(z => z.Id == ZhongZu.Id);
          if (zhongZuData != null)
          {
-            zhongZu = Helper.GetColoredText(zhongZuData.Name, Constants.Colors.Green);
+            zhongZu = Helper.GetColoredText(zhongZuData.Name, Colors.Green);
          }
          return zhongZu;
       }

@@ -50,6 +50,8 @@ namespace DorraTec.Data
 		/// <summary>
 		/// Records one finished match; all values are copied in as given and kept as saved fields.
 		/// </summary>
+		public ShiDaoLog() { }
+
 		public ShiDaoLog(bool isWinner, long age, int times, int enemeyLevel, string enemeyName, long rewards, ResourceType rewardsType)
 		{
 			IsWinner = isWinner;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using DorraTec.Client.Managers;
 using DorraTec.Crypto;
 using DorraTec.Data;
@@ -127,7 +126,7 @@ namespace DorraTec.Client.Network
 
         private static void HeartBeat(object obj)
         {
-            Send(new CommonRequestModel((short)DorraTec.Client.RequestType.HeartBeat));
+            Send(new CommonRequestModel((short)DorraTec.Data.RequestType.Heartbeat));
         }
 
         private static void LoginCallback(object obj)

@@ -145,7 +145,7 @@ namespace DorraTec.Client.UI
             {
                 UIManager.ShowLoadingUI();
 
-                var requestModel = new CommonRequestModel(CommandType.Ranking);
+                var requestModel = new CommonRequestModel(RequestType.Ranking);
                 requestModel.Id = rankType = 2;
                 NetworkManager.Send(requestModel);
 
@@ -163,7 +163,7 @@ namespace DorraTec.Client.UI
             {
                 UIManager.ShowLoadingUI();
 
-                var requestModel = new CommonRequestModel(CommandType.Ranking);
+                var requestModel = new CommonRequestModel(RequestType.Ranking);
                 requestModel.Id = rankType = 1;
                 NetworkManager.Send(requestModel);
 
@@ -179,7 +179,7 @@ namespace DorraTec.Client.UI
             {
                 UIManager.ShowLoadingUI();
 
-                var requestModel = new CommonRequestModel(CommandType.Ranking);
+                var requestModel = new CommonRequestModel(RequestType.Ranking);
                 requestModel.Id = rankType = 3;
                 NetworkManager.Send(requestModel);
 
@@ -195,7 +195,7 @@ namespace DorraTec.Client.UI
             {
                 UIManager.ShowLoadingUI();
 
-                var requestModel = new CommonRequestModel(CommandType.Ranking);
+                var requestModel = new CommonRequestModel(RequestType.Ranking);
                 requestModel.Id = rankType = 4;
                 NetworkManager.Send(requestModel);
 
@@ -211,7 +211,7 @@ namespace DorraTec.Client.UI
             {
                 UIManager.ShowLoadingUI();
 
-                var requestModel = new CommonRequestModel(CommandType.Ranking);
+                var requestModel = new CommonRequestModel(RequestType.Ranking);
                 requestModel.Id = rankType = 5;
                 NetworkManager.Send(requestModel);
 
@@ -227,7 +227,7 @@ namespace DorraTec.Client.UI
             {
                 UIManager.ShowLoadingUI();
 
-                var requestModel = new CommonRequestModel(CommandType.Ranking);
+                var requestModel = new CommonRequestModel(RequestType.Ranking);
                 requestModel.Id = rankType = 6;
                 NetworkManager.Send(requestModel);
 

@@ -100,7 +100,7 @@ namespace DorraTec.Client.UI
                 {
                     // A password change ends the session; after confirming, the user goes back to
                     // the login screen.
-                    UIManager.ShowNormalDialog("修改密码成功，请重新登录游戏", DialogButtons.Ok, () =>
+                    UIManager.ShowNormalDialog("修改密码成功，请重新登录游戏", DialogButtons.OK, () =>
                     {
                         UIManager.HideIUI(this);
                         UIManagerAdaptor.ShowUI<LoginUI>();
@@ -109,17 +109,17 @@ namespace DorraTec.Client.UI
                 }
                 else if (resetPasswordResult == ResetPasswordResult.Failed)
                 {
-                    UIManager.ShowNormalDialog("修改密码失败", DialogButtons.Ok, null);
+                    UIManager.ShowNormalDialog("修改密码失败", DialogButtons.OK, null);
                     UIManager.HideLoadingUI();
                 }
                 else if (resetPasswordResult == ResetPasswordResult.UserNoExists)
                 {
-                    UIManager.ShowNormalDialog("用户不存在", DialogButtons.Ok, null);
+                    UIManager.ShowNormalDialog("用户不存在", DialogButtons.OK, null);
                     UIManager.HideLoadingUI();
                 }
                 else if (resetPasswordResult == ResetPasswordResult.DuplicatePassword)
                 {
-                    UIManager.ShowNormalDialog("新旧密码重复", DialogButtons.Ok, null);
+                    UIManager.ShowNormalDialog("新旧密码重复", DialogButtons.OK, null);
                     UIManager.HideLoadingUI();
                 }
 
@@ -132,7 +132,7 @@ namespace DorraTec.Client.UI
                 {
                     // Local name, counter and mask change only when the player confirms the
                     // dialog, and the name is taken from the input field at that moment.
-                    UIManager.ShowNormalDialog("道号更新成功", DialogButtons.Ok, ()=> 
+                    UIManager.ShowNormalDialog("道号更新成功", DialogButtons.OK, ()=> 
                     {
                         Global.Player.Name = changeDaoHaoText.text;
                         changeDaoHaoText.text = string.Empty;
@@ -144,17 +144,17 @@ namespace DorraTec.Client.UI
                 }
                 else if (changeDaoHaoResult == ChangeDaoHaoResult.PlayerNameExists)
                 {
-                    UIManager.ShowNormalDialog("道号已存在", DialogButtons.Ok, null);
+                    UIManager.ShowNormalDialog("道号已存在", DialogButtons.OK, null);
                     UIManager.HideLoadingUI();
                 }
                 else if (changeDaoHaoResult == ChangeDaoHaoResult.SensitiveName)
                 {
-                    UIManager.ShowNormalDialog("道号包含敏感字符", DialogButtons.Ok, null);
+                    UIManager.ShowNormalDialog("道号包含敏感字符", DialogButtons.OK, null);
                     UIManager.HideLoadingUI();
                 }
                 else if (changeDaoHaoResult == ChangeDaoHaoResult.Failed)
                 {
-                    UIManager.ShowNormalDialog("道号更新失败", DialogButtons.Ok, null);
+                    UIManager.ShowNormalDialog("道号更新失败", DialogButtons.OK, null);
                     UIManager.HideLoadingUI();
                 }
 
@@ -200,15 +200,15 @@ namespace DorraTec.Client.UI
             // the server.
             if (!oldPasswordText.text.Equals(Game.Password))
             {
-                UIManager.ShowNormalDialog("旧密码错误", DialogButtons.Ok, null);
+                UIManager.ShowNormalDialog("旧密码错误", DialogButtons.OK, null);
             }
             else if(oldPasswordText.text.Equals(newPasswordText.text))
             {
-                UIManager.ShowNormalDialog("新旧密码重复", DialogButtons.Ok, null);
+                UIManager.ShowNormalDialog("新旧密码重复", DialogButtons.OK, null);
             }
             else if (!newPasswordText.text.Equals(confirmedPasswordText.text))
             {
-                UIManager.ShowNormalDialog("密码不一致", DialogButtons.Ok, null);
+                UIManager.ShowNormalDialog("密码不一致", DialogButtons.OK, null);
             }
             else
             {
@@ -238,7 +238,7 @@ namespace DorraTec.Client.UI
                         // main thread to show, not shown directly from this worker thread.
                         Set("action", new Action(() =>
                         {
-                            UIManager.ShowNormalDialog("连接失败", DialogButtons.Ok, null);
+                            UIManager.ShowNormalDialog("连接失败", DialogButtons.OK, null);
                         }));
                     }
                 });
@@ -261,15 +261,15 @@ namespace DorraTec.Client.UI
             // server then rejects names already taken or with sensitive words.
             if (changeDaoHaoText.text == "")
             {
-                UIManager.ShowNormalDialog("请输入道号", DialogButtons.Ok, null);
+                UIManager.ShowNormalDialog("请输入道号", DialogButtons.OK, null);
             }
             else if(changeDaoHaoText.text.Length>6)
             {
-                UIManager.ShowNormalDialog("道号限制在六个字符以内", DialogButtons.Ok, null);
+                UIManager.ShowNormalDialog("道号限制在六个字符以内", DialogButtons.OK, null);
             }
             else if(changeDaoHaoText.text.Contains(" "))
             {
-                UIManager.ShowNormalDialog("道号不能包含空格", DialogButtons.Ok, null);
+                UIManager.ShowNormalDialog("道号不能包含空格", DialogButtons.OK, null);
             }
             else
             {
@@ -295,7 +295,7 @@ namespace DorraTec.Client.UI
                         UIManager.HideLoadingUI();
                         Set("action", new Action(() =>
                         {
-                            UIManager.ShowNormalDialog("连接失败", DialogButtons.Ok, null);
+                            UIManager.ShowNormalDialog("连接失败", DialogButtons.OK, null);
                         }));
                     }
                 });

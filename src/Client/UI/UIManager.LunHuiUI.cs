@@ -6,7 +6,6 @@ namespace DorraTec.Client.UI
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
-    using Util;
     using DorraTec.Client.Managers;
 
     /// <summary>

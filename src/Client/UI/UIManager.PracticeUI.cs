@@ -7,7 +7,6 @@ namespace DorraTec.Client.UI
     using UnityEngine;
     using UnityEngine.Events;
     using UnityEngine.UI;
-    using Util;
 
     /// <summary>
     /// Practice hub. Feature buttons appear once their first tier unlocks and get a blue "！" when

@@ -4,7 +4,6 @@ namespace DorraTec.Client.UI
     using UnityEngine;
     using UnityEngine.Events;
     using UnityEngine.UI;
-    using Util;
     using DorraTec.Client.Managers;
 
     /// <summary>

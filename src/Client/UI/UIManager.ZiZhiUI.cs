@@ -4,7 +4,6 @@ namespace DorraTec.Client.UI
     using UnityEngine;
     using UnityEngine.Events;
     using UnityEngine.UI;
-    using Util;
 
     /// <summary>
     /// Feature screen for FeatureType.ZiZhi with two extra buttons that only lead anywhere above

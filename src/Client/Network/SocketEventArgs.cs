@@ -1,0 +1,10 @@
+using System;
+
+namespace DorraTec.Network
+{
+    public class SocketEventArgs
+    {
+        public byte[] Data;
+        public Exception Exception;
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using DorraTec.Client;
+using DorraTec.Client.UI;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DorraTec.Tests
+{
+    /// <summary>
+    /// Runs the client as the host does: one Game started once, frames on the test's thread, and
+    /// the screen read and clicked through the host's Screen.
+    /// </summary>
+    public static class Harness
+    {
+        private static Game game;
+
+        public static void Start()
+        {
+            if (game != null) return;
+            PlayerPrefs.FilePath = Path.GetTempFileName();
+            game = new GameObject("Game").GetComponent<Game>();
+            game.Start();
+        }
+
+        public static void Frame()
+        {
+            Time.deltaTime = 0.02f;
+            game.Update();
+        }
+
+        /// <summary>Runs frames until the condition holds; fails after the time given.</summary>
+        public static void WaitFor(Func<bool> condition, int milliseconds = 10000)
+        {
+            var clock = Stopwatch.StartNew();
+            while (true)
+            {
+                Frame();
+                if (condition()) return;
+                Assert.True(clock.ElapsedMilliseconds < milliseconds, "timed out; the screen:\n" + Host.Screen.Show());
+                Thread.Sleep(10);
+            }
+        }
+
+        public static bool Shows(string text) => Host.Screen.Show().Contains(text);
+
+        public static void Click(string path) => Assert.True(Host.Screen.Click(path), "no " + path + " in:\n" + Host.Screen.Show());
+
+        public static void Type(string path, string text) => Assert.True(Host.Screen.Type(path, text), "no " + path);
+
+        /// <summary>Closes the open dialogs and shows the login screen alone.</summary>
+        public static void ShowLogin()
+        {
+            Start();
+            while (Host.Screen.Find("Dialog") != null) Click("Dialog/" + (Host.Screen.Find("Dialog/ButtonOK") != null ? "ButtonOK" : "ButtonCancel"));
+            UIManagerAdaptor.ShowUI<LoginUI>();
+            Frame();
+        }
+    }
+}
