@@ -18,6 +18,9 @@ namespace DorraTec.Tests
     public static class Harness
     {
         private static Game game;
+        private static int accounts;
+
+        public static GameServer.Server Server;
 
         public static void Start()
         {
@@ -25,6 +28,29 @@ namespace DorraTec.Tests
             PlayerPrefs.FilePath = Path.GetTempFileName();
             game = new GameObject("Game").GetComponent<Game>();
             game.Start();
+            Server = new GameServer.Server(new GameServer.Options());
+            Server.Start(0);
+            Game.AppSetting.Port = Server.Port;
+        }
+
+        /// <summary>Registers a new account through the login screen and logs in with it.</summary>
+        public static GameServer.Account Enter(int level = 1, bool testGroup = false)
+        {
+            ShowLogin();
+            Server.Options.StartLevel = level;
+            Server.Options.TestGroup = testGroup;
+            var name = "道友" + ++accounts;
+            Type("Login/RegisterPanel/PanelUserName/InputFieldUserName", "user" + accounts);
+            Type("Login/RegisterPanel/PanelPassowrd/InputFieldPassword", "secret");
+            Type("Login/InputFieldPassword2", "secret");
+            Type("Login/InputFieldPlayerName", name);
+            Click("Login/ButtonRegister");
+            WaitFor(() => Host.Screen.Find("Login/LoginPanel/PanelUserName/InputFieldUserName").GetComponent<UnityEngine.UI.InputField>().text == "user" + accounts);
+            Click("Login/ButtonLogin");
+            WaitFor(() => Host.Screen.Find("Main") != null && Host.Screen.Find("Loading") == null);
+            Server.Options.StartLevel = 1;
+            Server.Options.TestGroup = false;
+            lock (Server.Lock) return Server.Accounts.Find(a => a.Username == "user" + accounts);
         }
 
         public static void Frame()

@@ -1,0 +1,237 @@
+using System;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using DorraTec.Crypto;
+using DorraTec.Data;
+using DorraTec.Network;
+
+namespace GameServer
+{
+    /// <summary>
+    /// One client connection: requests are decrypted and read with the client's own
+    /// MessageHandler and models, and each gets the reply that the client's handler reads.
+    /// </summary>
+    public partial class Session : MessageHandler
+    {
+        private readonly Server server;
+        private readonly TcpClient client;
+        private readonly NetworkStream stream;
+        private Account account;
+        private Timer practiceTimer;
+
+        private Player Player => account.Player;
+
+        public Session(Server server, TcpClient client)
+        {
+            this.server = server;
+            this.client = client;
+            stream = client.GetStream();
+            AddEncryptor(new XorEncryptor(4));
+            AddEncryptor(new ShiftBytesEncryptor(20, 1));
+            InitializeHandlers();
+        }
+
+        public void Run()
+        {
+            try
+            {
+                NetworkWrapper.ReadMessages(stream, data => HandleMessage(data, null));
+            }
+            catch (Exception)
+            {
+            }
+            Close();
+        }
+
+        public void Close()
+        {
+            lock (server.Lock)
+            {
+                practiceTimer?.Dispose();
+                practiceTimer = null;
+                if (account != null && account.Session == this)
+                {
+                    account.Session = null;
+                    account.LoggedOutAt = Server.Now;
+                }
+            }
+            client.Close();
+            server.Closed(this);
+        }
+
+        protected override void InitializeHandlersCore()
+        {
+            ModelTypes.Add(RequestType.Authenticate, typeof(AuthenticateRequestModel));
+            ModelTypes.Add(RequestType.Register, typeof(RegisterRequestModel));
+            ModelTypes.Add(RequestType.ResetPassword, typeof(ResetPasswordRequestModel));
+            ModelTypes.Add(RequestType.ChangeDaoHao, typeof(ChangeDaoHaoRequestModel));
+            ModelTypes.Add(RequestType.GetGift, typeof(GetGiftRequestModel));
+            ModelTypes.Add(RequestType.ShiDaoTiaoZhan, typeof(TiaoZhanRequestModel));
+        }
+
+        protected override void HandleMessageCore(short type, byte[] bytes, object obj)
+        {
+            var model = (DataModel)Activator.CreateInstance(ModelTypes.TryGetValue(type, out var modelType) ? modelType : typeof(CommonRequestModel));
+            model.FromBytes(bytes);
+            lock (server.Lock)
+            {
+                if (type == RequestType.Authenticate) Authenticate((AuthenticateRequestModel)model);
+                else if (type == RequestType.Register) Register((RegisterRequestModel)model);
+                else if (account != null) Handle(type, model);
+            }
+        }
+
+        private void Send(DataModel model)
+        {
+            try
+            {
+                NetworkWrapper.WriteMessage(stream, Encrypt(model.ToBytes()));
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void Reply(short type, int? id = null, int? value32 = null, long? value64 = null)
+        {
+            Send(new CommonResponseModel(type) { Id = id, ValueInt32 = value32, ValueInt64 = value64 });
+        }
+
+        private void Register(RegisterRequestModel request)
+        {
+            if (server.Accounts.Any(a => a.Username == request.UserName))
+            {
+                Reply(ResponseType.Register, (int)RegisterResult.UserExists);
+                return;
+            }
+            if (server.Accounts.Any(a => a.Player.Name == request.Name))
+            {
+                Reply(ResponseType.Register, (int)RegisterResult.PlayerNameExists);
+                return;
+            }
+            server.Accounts.Add(new Account { Username = request.UserName, Password = request.Password, Player = NewPlayer(request.Name, request.Gender) });
+            Reply(ResponseType.Register, (int)RegisterResult.Succeeded);
+        }
+
+        /// <summary>A new player with what a real server would have granted it by then.</summary>
+        private Player NewPlayer(string name, int gender)
+        {
+            var player = new Player(name, gender) { Level = server.Options.StartLevel, IsTestGroup = server.Options.TestGroup, CreatedTimestamp = Server.Now };
+            player.Exp.Level = player.Level;
+            player.JinDi.ShouHuTask = null;
+            player.LogEvents.Add(new double[] { player.Age, 0 });
+            player.Restore();
+            return player;
+        }
+
+        private void Authenticate(AuthenticateRequestModel request)
+        {
+            var found = server.Accounts.Find(a => a.Username == request.UserName && a.Password == request.Password);
+            if (found == null)
+            {
+                Send(new AuthenticateResponseModel(AuthenticateResult.Failed));
+                return;
+            }
+            if (account != null && account != found)
+            {
+                account.Session = null;
+                account.LoggedOutAt = Server.Now;
+            }
+            if (found.Session != null && found.Session != this) found.Session.Close();
+            account = found;
+            account.Session = this;
+            Send(new AuthenticateResponseModel(AuthenticateResult.Succeeded, server.Options.Version));
+            Number offlineGain = Number.Zero;
+            long away = account.LoggedOutAt == 0 ? 0 : Server.Now - account.LoggedOutAt;
+            if (away > 0)
+            {
+                offlineGain = Player.Exp.Speed * (double)(away / Player.ExpInterval);
+                Player.Exp.CurrentExp += offlineGain;
+            }
+            SendPlayerInfo();
+            Send(new ExpResponseModel(Player.Exp.CurrentExp, offlineGain, (long)Player.Age, offlineGain > Number.Zero, true, "离线修炼"));
+            SendLogEvents();
+            if (Player.JinDi.ShouHuTask == null) Reply(ResponseType.ShouHuJinDiStatus, 0);
+            if (away > 0)
+            {
+                var reward = new OfflineRewardResponseModel { Time = away };
+                reward.Records.Add(new ResourceRecord { ResourceType = ResourceType.Exp, Number = new NumberRecord(offlineGain) });
+                Send(reward);
+            }
+            practiceTimer?.Dispose();
+            practiceTimer = new Timer(_ => Practice(), null, Player.ExpInterval, Player.ExpInterval);
+        }
+
+        private void SendPlayerInfo()
+        {
+            Send(new PlayerInfoResponseModel(Server.ToJson(Player)));
+        }
+
+        private void SendLogEvents()
+        {
+            var model = new LogEventsResponseModel();
+            model.LogEvents.AddRange(Player.LogEvents.Select(e => new LogEventRecord { Age = e[0], Level = (int)e[1] }));
+            Send(model);
+        }
+
+        /// <summary>One practice tick: the player gains its exp speed and ages one interval.</summary>
+        private void Practice()
+        {
+            lock (server.Lock)
+            {
+                if (practiceTimer == null) return;
+                Player.Age += Player.ExpInterval;
+                Player.Exp.CurrentExp += Player.Exp.Speed;
+                Send(new ExpResponseModel(Player.Exp.CurrentExp, Player.Exp.Speed, (long)Player.Age, true, true, "修炼"));
+            }
+        }
+
+        private void SendExp(Number delta, bool gained, string reason)
+        {
+            Send(new ExpResponseModel(Player.Exp.CurrentExp, delta, 0, gained, false, reason));
+        }
+
+        private void Handle(short type, DataModel model)
+        {
+            var request = model as CommonRequestModel;
+            switch (type)
+            {
+                case RequestType.UpgradePlayer:
+                    Upgrade();
+                    break;
+                case RequestType.AddExp:
+                    Player.Exp.CurrentExp += request.Id.Value;
+                    SendExp(new Number(request.Id.Value), true, "天降");
+                    break;
+                case RequestType.AddLevel:
+                    Player.Level = Player.Exp.Level = request.Id.Value;
+                    Player.Exp.CurrentExp = new Number(1, request.Count.Value, 0);
+                    Player.RestoreExp();
+                    Send(new PlayerUpgradeResponseModel { Result = CharactorUpgradeResult.Succeeded, Level = Player.Level });
+                    SendExp(Player.Exp.CurrentExp, true, "天降");
+                    break;
+            }
+        }
+
+        private void Upgrade()
+        {
+            if (Player.Exp.CurrentExp < Player.Exp.UpgradeExp)
+            {
+                Send(new PlayerUpgradeResponseModel { Result = CharactorUpgradeResult.Failed, Level = Player.Level });
+                return;
+            }
+            var cost = Player.Exp.UpgradeExp.Clone();
+            Player.Exp.CurrentExp -= cost;
+            Player.Upgrade();
+            Player.RestoreExp();
+            Send(new PlayerUpgradeResponseModel { Result = CharactorUpgradeResult.Succeeded, Level = Player.Level });
+            SendExp(cost, false, "渡劫");
+            if ((Player.Level - 1) % 10 == 0)
+            {
+                Player.LogEvents.Add(new double[] { Player.Age, (Player.Level - 1) / 10 });
+                SendLogEvents();
+            }
+        }
+    }
+}
