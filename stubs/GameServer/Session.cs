@@ -121,6 +121,8 @@ namespace GameServer
             player.Exp.Level = player.Level;
             player.JinDi.ShouHuTask = null;
             player.LogEvents.Add(new double[] { player.Age, 0 });
+            player.ChengHao.ChengHaos.Add(new[] { player.GetLocation(), GameData.Instance.ChengHaos[0].Id });
+            player.TianDaoGifts.Add(new TianDaoGift { Ident = Guid.NewGuid().ToString(), Title = "天道馈赠", ResourceType = (int)ResourceType.DaoXin, Count = 10, Message = "天道赐予道友道心", Timestamp = Server.Now });
             player.Restore();
             return player;
         }
@@ -195,6 +197,11 @@ namespace GameServer
         private void Handle(short type, DataModel model)
         {
             var request = model as CommonRequestModel;
+            if (type >= RequestType.LianDan && type <= RequestType.ZhuanSheng)
+            {
+                MakeFeatureItem(type, request.Id.Value);
+                return;
+            }
             switch (type)
             {
                 case RequestType.UpgradePlayer:
@@ -212,6 +219,20 @@ namespace GameServer
                     SendExp(Player.Exp.CurrentExp, true, "天降");
                     break;
             }
+        }
+
+        /// <summary>Raises a feature's item by one; the cost is the item's exp for its count before.</summary>
+        private void MakeFeatureItem(short type, int id)
+        {
+            var featureType = (FeatureType)(type - RequestType.LianDan + 1);
+            var feature = Helper.GetBaseFeatures(Player, featureType);
+            var data = Helper.GetBuffFeatures(featureType).Find(d => d.Id == id);
+            var cost = data.UpgradeExp[feature.MadeItems.Get(id)?.Value ?? 0].Clone();
+            feature.Make(id);
+            Player.RestoreFeature(feature);
+            Player.Exp.CurrentExp -= cost;
+            Reply((short)(type + 3), id, feature.MadeItems.Get(id).Value);
+            SendExp(cost, false, data.Name);
         }
 
         private void Upgrade()

@@ -24,6 +24,7 @@ namespace DorraTec.Tests
         public void TheRegisterFormChecksEachFieldBeforeSending()
         {
             ShowLogin();
+            int accounts = Server.Accounts.Count;
             void Expect(string message)
             {
                 Click("Login/ButtonRegister");
@@ -44,7 +45,8 @@ namespace DorraTec.Tests
             Expect("道号限制在六个字符以内");
             Type("Login/InputFieldPlayerName", "一二 三");
             Expect("道号不能包含空格");
-            Assert.False(DorraTec.Client.Network.NetworkManager.SocketConnected());
+            Frame();
+            Assert.Equal(accounts, Server.Accounts.Count);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace DorraTec.Network
                 }
                 catch (Exception e)
                 {
-                    onError(new SocketEventArgs { Exception = e });
+                    if (client == tcpClient) onError(new SocketEventArgs { Exception = e });
                 }
                 if (client == tcpClient) onTimeout(new SocketEventArgs());
             }) { IsBackground = true }.Start();
@@ -70,8 +70,9 @@ namespace DorraTec.Network
         {
             lock (locker)
             {
-                client?.Close();
+                var closing = client;
                 client = null;
+                closing?.Close();
             }
         }
 
