@@ -204,6 +204,53 @@ namespace GameServer
             }
             switch (type)
             {
+                case RequestType.ViewAd:
+                    Player.DaoXin.RequestedCount += 1;
+                    Player.DaoXin.TotalRequestedCount += 1;
+                    Player.DaoXin.Restore();
+                    Reply(ResponseType.AdRequest, null, 1, 1);
+                    break;
+                case RequestType.WuDao:
+                    Player.DaoXin.LearnTask = new TaskObject { Id = request.Id.Value, StartTime = Server.Now };
+                    Reply(ResponseType.WuDaoStatus, request.Id, null, Player.DaoXin.LearnTask.StartTime);
+                    break;
+                case RequestType.UpdateWuDao:
+                    UpdateWuDao();
+                    break;
+                case RequestType.RongHeTianDao:
+                    Player.DaoXin.RongHeTask = new TaskObject { Id = request.Id.Value, StartTime = Server.Now };
+                    Reply(ResponseType.RongHeTianDaoStatus, request.Id, null, Player.DaoXin.RongHeTask.StartTime);
+                    break;
+                case RequestType.UpdateRongHeTianDao:
+                    UpdateRongHeTianDao();
+                    break;
+                case RequestType.DaoHangWuDao:
+                    Player.DaoHang.WuDaoTask = new TaskObject { Id = request.Id.Value, TotalTimes = request.Count.Value, StartTime = Server.Now };
+                    Reply(ResponseType.DaoHangStatus, request.Id, request.Count, Player.DaoHang.WuDaoTask.StartTime);
+                    break;
+                case RequestType.DaoHangWuDaoStatus:
+                    UpdateDaoHang();
+                    break;
+                case RequestType.JiHuoDaoGuo:
+                    var fruit = Player.DaoGuo.Items.Find(d => d.Id == request.Id.Value);
+                    fruit.IsActive = !fruit.IsActive;
+                    Player.DaoGuo.Restore();
+                    Reply(ResponseType.JiHuoDaoGuoStatus, fruit.Id, fruit.IsActive ? 1 : 0);
+                    break;
+                case RequestType.SellDaoGuo:
+                    var sold = Player.DaoGuo.Items.Find(d => d.Id == request.Id.Value);
+                    Player.DaoGuo.Items.Remove(sold);
+                    Player.DaoGuo.Restore();
+                    Player.DunWuDian += GameData.Instance.DaoGuos.Find(d => d.Id == sold.Quality).UpgradeDunWuConsume * sold.Level / 2;
+                    Reply(ResponseType.TunShiDaoGuo, null, sold.Id);
+                    Reply(ResponseType.DunWuDian, null, Player.DunWuDian);
+                    break;
+                case RequestType.UpgradeDaoGuo:
+                    var upgraded = Player.DaoGuo.Items.Find(d => d.Id == request.Id.Value);
+                    upgraded.Level += 1;
+                    var consume = GameData.Instance.DaoGuos.Find(d => d.Id == upgraded.Quality).UpgradeDunWuConsume;
+                    Send(new DaoGuoUpgradeResponseModel(upgraded.Id, upgraded.Level, consume, DaoGuoUpgradeResult.Successded));
+                    break;
                 case RequestType.UpgradePlayer:
                     Upgrade();
                     break;
@@ -233,6 +280,66 @@ namespace GameServer
             Player.Exp.CurrentExp -= cost;
             Reply((short)(type + 3), id, feature.MadeItems.Get(id).Value);
             SendExp(cost, false, data.Name);
+        }
+
+        /// <summary>How long a task of the data's hours takes; the test group runs an hour in a second.</summary>
+        private long Duration(double milliseconds)
+        {
+            return (long)(Player.IsTestGroup ? milliseconds / 3600 : milliseconds);
+        }
+
+        private void UpdateWuDao()
+        {
+            var task = Player.DaoXin.LearnTask;
+            if (task != null && Server.Now - task.StartTime >= Duration(GameData.Instance.DaoXins.Find(d => d.Id == task.Id).CostHours * 3600 * 1000))
+            {
+                var item = Player.DaoXin.DaoXinItems.Find(d => d.Id == task.Id);
+                if (item == null) Player.DaoXin.DaoXinItems.Add(item = new DaoXinItem { Id = task.Id });
+                item.MadeItems += 1;
+                Player.DaoXin.Restore();
+                if (item.IsFull && Player.DaoHang.Items.Find(d => d.Id == item.Id) == null) Player.DaoHang.Items.Add(new DaoHangItem { Id = item.Id });
+                Player.DaoXin.LearnTask = task = null;
+                Reply(ResponseType.WuDaoUpdate, item.Id, item.MadeItems);
+            }
+            Reply(ResponseType.WuDaoStatus, task?.Id ?? 0, null, task?.StartTime);
+        }
+
+        private void UpdateRongHeTianDao()
+        {
+            var task = Player.DaoXin.RongHeTask;
+            if (task != null && Server.Now - task.StartTime >= Duration(GameData.Instance.DaoXins.Find(d => d.Id == task.Id).MixTianDaoTime * 1000))
+            {
+                var item = Player.DaoXin.DaoXinItems.Find(d => d.Id == task.Id);
+                item.RongHeTimes += 1;
+                var fruit = new DaoGuoItem { Id = Player.DaoGuo.Items.Select(d => d.Id).DefaultIfEmpty(0).Max() + 1, Quality = 1, Level = 1 };
+                fruit.Type = (task.Id - 1) * 9 + Player.DaoGuo.Items.Count % GameData.Instance.DaoXins.Find(d => d.Id == task.Id).SubItems.Count + 1;
+                fruit.AttributeTypes.Add(fruit.Type % GameData.Instance.ShuXingTypes.Count + 1);
+                Player.DaoGuo.Items.Add(fruit);
+                Player.DaoGuo.Restore();
+                Player.DaoXin.RongHeTask = task = null;
+                Reply(ResponseType.RongHeTianDaoUpdate, item.Id, item.RongHeTimes);
+                Send(new DaoGuoResponseModel(Server.ToJson(fruit)) { RongHeDaoGuoResult = RongHeDaoGuoResult.Successded });
+            }
+            Reply(ResponseType.RongHeTianDaoStatus, task?.Id ?? 0, null, task?.StartTime);
+        }
+
+        /// <summary>Meditation on a dao path: each session gains the data's least dao path for its turn.</summary>
+        private void UpdateDaoHang()
+        {
+            var task = Player.DaoHang.WuDaoTask;
+            var data = task == null ? null : GameData.Instance.DaoHangs.Find(d => d.Id == task.Id);
+            if (task != null && Server.Now - task.StartTime >= data.CostSecond * 1000 * Player.JinDi.GetTimeRatio() * task.TotalTimes)
+            {
+                var item = Player.DaoHang.Items.Find(d => d.Id == task.Id);
+                int gain = data.MinGain * task.TotalTimes * Math.Max(100 - data.GainDecreasePercentage * item.Turns, data.MinGainPercentage) / 100;
+                Player.DaoHang.Count += gain;
+                item.Count += task.TotalTimes;
+                item.Turns += 1;
+                Player.DaoHang.WuDaoTask = task = null;
+                Reply(ResponseType.DaoHangValue, null, gain, Player.DaoHang.Count);
+                Reply(ResponseType.DaoHangItemStatus, item.Id, item.Count, item.Turns);
+            }
+            Reply(ResponseType.DaoHangStatus, task?.Id ?? 0, task?.TotalTimes, task?.StartTime);
         }
 
         private void Upgrade()

@@ -78,6 +78,16 @@ namespace DorraTec.Tests
 
         public static void Type(string path, string text) => Assert.True(Host.Screen.Type(path, text), "no " + path);
 
+        /// <summary>Logs in again with the saved account, so the client gets the stored player anew.</summary>
+        public static void Relogin()
+        {
+            ShowLogin();
+            Click("Login/ButtonLogin");
+            WaitFor(() => Host.Screen.Find("Main") != null && Host.Screen.Find("Loading") == null);
+        }
+
+        public static string Text(string path) => Host.Screen.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
         /// <summary>Closes the open dialogs and shows the login screen alone.</summary>
         public static void ShowLogin()
         {

@@ -11,8 +11,6 @@ namespace DorraTec.Tests
 {
     public class LoginTests
     {
-        private static string Text(string path) => Host.Screen.Find(path).GetComponent<UnityEngine.UI.Text>().text;
-
         private static void Register(string user, string name)
         {
             Type("Login/RegisterPanel/PanelUserName/InputFieldUserName", user);

@@ -9,8 +9,6 @@ namespace DorraTec.Tests
     {
         private const string Item = "LianDan/PanelContent/ScrollViewVertical/Content/LianDanItem";
 
-        private static string Text(string path) => Host.Screen.Find(path).GetComponent<UnityEngine.UI.Text>().text;
-
         private static void OpenLianDan()
         {
             Click("Main/ButtonPractice");
