@@ -251,6 +251,32 @@ namespace GameServer
                     var consume = GameData.Instance.DaoGuos.Find(d => d.Id == upgraded.Quality).UpgradeDunWuConsume;
                     Send(new DaoGuoUpgradeResponseModel(upgraded.Id, upgraded.Level, consume, DaoGuoUpgradeResult.Successded));
                     break;
+                case RequestType.GetXianYuan:
+                    Player.XianYuan.Count += 1;
+                    Player.XianYuan.TotalCount += 1;
+                    Player.XianYuan.Restore();
+                    Reply(ResponseType.XianYuan, null, 1, 1);
+                    break;
+                case RequestType.ExploreFuDi:
+                    Player.XianYuan.ExploreTask = new TaskObject { Id = request.Id.Value, StartTime = Server.Now };
+                    Reply(ResponseType.ExploreFudi, request.Id, 0, Player.XianYuan.ExploreTask.StartTime);
+                    break;
+                case RequestType.FudiStatus:
+                    UpdateExplore();
+                    break;
+                case RequestType.SweepFudi:
+                    Player.XianYuan.SweepTask = new TaskObject { Id = request.Id.Value, TotalTimes = request.Count.Value, StartTime = Server.Now };
+                    Reply(ResponseType.SweepFudiStatus, request.Id, request.Count, Player.XianYuan.SweepTask.StartTime);
+                    break;
+                case RequestType.SweepFudiStatus:
+                    UpdateSweep();
+                    break;
+                case RequestType.RetreiveGift:
+                    SendGifts();
+                    break;
+                case RequestType.GetGift:
+                    GetGift(((GetGiftRequestModel)model).Id);
+                    break;
                 case RequestType.UpgradePlayer:
                     Upgrade();
                     break;
@@ -340,6 +366,70 @@ namespace GameServer
                 Reply(ResponseType.DaoHangItemStatus, item.Id, item.Count, item.Turns);
             }
             Reply(ResponseType.DaoHangStatus, task?.Id ?? 0, task?.TotalTimes, task?.StartTime);
+        }
+
+        private void UpdateExplore()
+        {
+            var task = Player.XianYuan.ExploreTask;
+            if (task == null) return;
+            if (Server.Now - task.StartTime < Duration(GameData.Instance.XianYuans.Find(d => d.Id == task.Id).ExploreHours * 3600 * 1000))
+            {
+                Reply(ResponseType.ExploreFudi, task.Id, 0, task.StartTime);
+                return;
+            }
+            var item = Player.XianYuan.Items.Find(d => d.Id == task.Id);
+            if (item == null) Player.XianYuan.Items.Add(item = new XianYuanItem { Id = task.Id });
+            item.MadeItems += 1;
+            item.Restore();
+            Player.XianYuan.ExploreTask = null;
+            Reply(ResponseType.ExploreFudi, task.Id, 1, item.MadeItems);
+        }
+
+        private void UpdateSweep()
+        {
+            var task = Player.XianYuan.SweepTask;
+            var data = task == null ? null : GameData.Instance.XianYuans.Find(d => d.Id == task.Id);
+            if (task != null && Server.Now - task.StartTime >= data.SweepInSecond * 1000 * Player.JinDi.GetTimeRatio() * task.TotalTimes)
+            {
+                Player.XianYuan.Items.Find(d => d.Id == task.Id).SweepedTimes += task.TotalTimes;
+                Player.XianYuan.SweepTask = null;
+                Reply(ResponseType.SweepFudi, task.Id, task.TotalTimes);
+                task = null;
+            }
+            Reply(ResponseType.SweepFudiStatus, task?.Id ?? 0, task?.TotalTimes, task?.StartTime);
+        }
+
+        private void SendGifts()
+        {
+            var model = new TianDaoGiftsResponseModel();
+            model.TianDaoGiftRecords.AddRange(Player.TianDaoGifts.Select(g => new TianDaoGiftRecord { TianDaoGift = g }));
+            Send(model);
+        }
+
+        /// <summary>Applies a heaven's gift as Player.ApplyRewards does and sends the changed total.</summary>
+        private void GetGift(string ident)
+        {
+            var gift = Player.TianDaoGifts.Find(g => g.Ident == ident);
+            if (gift != null)
+            {
+                Player.TianDaoGifts.Remove(gift);
+                Player.RewardedGiftIds.Add(gift.Ident);
+                var type = (ResourceType)gift.ResourceType;
+                Player.ApplyRewards(type + ":" + gift.Count + "|");
+                switch (type)
+                {
+                    case ResourceType.Exp:
+                        var gain = Player.Exp.Speed * (gift.Count * 60000.0 / Player.ExpInterval);
+                        Player.Exp.CurrentExp += gain;
+                        SendExp(gain, true, gift.Title);
+                        break;
+                    case ResourceType.DaoXin: Reply(ResponseType.AdRequest, null, gift.Count); break;
+                    case ResourceType.XianYuan: Reply(ResponseType.XianYuan, null, gift.Count); break;
+                    case ResourceType.DaoHang: Reply(ResponseType.DaoHangValue, null, gift.Count, Player.DaoHang.Count); break;
+                    case ResourceType.DunWuDian: Reply(ResponseType.DunWuDian, null, Player.DunWuDian); break;
+                }
+            }
+            SendGifts();
         }
 
         private void Upgrade()
