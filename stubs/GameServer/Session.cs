@@ -121,6 +121,8 @@ namespace GameServer
             player.Exp.Level = player.Level;
             player.JinDi.ShouHuTask = null;
             player.LogEvents.Add(new double[] { player.Age, 0 });
+            player.JinDi.ShouHuTimes = 1;
+            player.JinDi.Items.AddRange(GameData.Instance.JinDis.Select(j => new JinDiItem { Id = j.Id, ZhongZuId = j.ZhongZu }));
             player.ChengHao.ChengHaos.Add(new[] { player.GetLocation(), GameData.Instance.ChengHaos[0].Id });
             player.TianDaoGifts.Add(new TianDaoGift { Ident = Guid.NewGuid().ToString(), Title = "天道馈赠", ResourceType = (int)ResourceType.DaoXin, Count = 10, Message = "天道赐予道友道心", Timestamp = Server.Now });
             player.Restore();
@@ -277,6 +279,66 @@ namespace GameServer
                 case RequestType.GetGift:
                     GetGift(((GetGiftRequestModel)model).Id);
                     break;
+                case RequestType.PoJie:
+                    Player.PoJie = Player.GetLocation();
+                    Reply(ResponseType.PoJie, null, Player.PoJie);
+                    break;
+                case RequestType.PoJieStatus:
+                    Reply(ResponseType.PoJie, null, Player.PoJie);
+                    break;
+                case RequestType.DaoZhongStatus:
+                    Reply(ResponseType.DaoZhongStatus, null, DaoZhongs());
+                    break;
+                case RequestType.GetDaoZhong:
+                    if (Player.DaoZhong.Count < DaoZhongs()) Player.DaoZhong.Count += 1;
+                    Player.DaoZhong.Id = Player.GetLocation();
+                    Player.RestoreExp();
+                    Reply(ResponseType.GetDaoZhong, null, Player.DaoZhong.Count);
+                    break;
+                case RequestType.LocationPopulations:
+                    var populations = new LocationPopulationResponseModel();
+                    foreach (var location in GameData.Instance.Locations) populations.Populations[location.Id] = server.Accounts.Count(a => a.Player.GetLocation() == location.Id);
+                    Send(populations);
+                    break;
+                case RequestType.LocationZhongZuStatus:
+                    var races = new LocationZhongZuResponseModel { ZuZhang = ZuZhang(Player.ZhongZu.Id)?.Name, RequestTiaoZhanTimestamp = Player.ZhongZu.RequestTiaoZhanTimestamp };
+                    foreach (var race in GameData.Instance.ZhongZus) races.Populations[race.Id] = server.Accounts.Count(a => a.Player.ZhongZu.Id == race.Id);
+                    Send(races);
+                    break;
+                case RequestType.ChangeZhongZu:
+                    Player.ZhongZu.Id = request.Id.Value;
+                    Player.ZhongZu.ChangedCount += 1;
+                    Player.Restore();
+                    Reply(ResponseType.ChangeZhongZu, Player.ZhongZu.Id, Player.ZhongZu.ChangedCount);
+                    break;
+                case RequestType.TiaoZhanZuZhang:
+                    var leader = ZuZhang(Player.ZhongZu.Id);
+                    Player.ZhongZu.RequestTiaoZhanTimestamp = Server.Now;
+                    if (leader == null || leader == Player) Send(new BattleResponseModel { BattleType = BattleResultType.None });
+                    else
+                    {
+                        Player.ZhongZu.TiaoZhanCount += 1;
+                        Send(Fight(BattleResultType.TiaoZhanZuZhang, leader.Name, leader.Level, leader.ZhongZu.Id));
+                    }
+                    break;
+                case RequestType.ShouHuJinDi:
+                    Player.JinDi.ShouHuTask = new TaskObject { Id = request.Id.Value, TotalTimes = Player.JinDi.ShouHuTimes, StartTime = Server.Now };
+                    Reply(ResponseType.ShouHuJinDiStatus, request.Id, Player.JinDi.ShouHuTask.TotalTimes, Player.JinDi.ShouHuTask.StartTime);
+                    break;
+                case RequestType.GetShouHuJinDiStatus:
+                    UpdateShouHu();
+                    break;
+                case RequestType.TiaoZhanJinDi:
+                    var land = Player.JinDi.Items.Find(j => j.Id == request.Id.Value);
+                    var battle = Fight(BattleResultType.TiaoZhanJinDi, GameData.Instance.JinDis.Find(j => j.Id == land.Id).Name, 301 + land.TiaoZhanLevel, land.ZhongZuId);
+                    if (battle.IsScuessful)
+                    {
+                        land.TiaoZhanLevel += 1;
+                        Player.RestoreJinDi();
+                        Reply(ResponseType.TiaoZhanJinDi, land.Id, land.TiaoZhanLevel);
+                    }
+                    Send(battle);
+                    break;
                 case RequestType.UpgradePlayer:
                     Upgrade();
                     break;
@@ -430,6 +492,55 @@ namespace GameServer
                 }
             }
             SendGifts();
+        }
+
+        /// <summary>The dao seeds of the player's location: one for each player who has reached it.</summary>
+        private int DaoZhongs()
+        {
+            return server.Accounts.Count(a => a.Player.GetLocation() >= Player.GetLocation());
+        }
+
+        /// <summary>The race's leader: its highest level player.</summary>
+        private Player ZuZhang(int race)
+        {
+            return race == 0 ? null : server.Accounts.Select(a => a.Player).Where(p => p.ZhongZu.Id == race).OrderByDescending(p => p.Level).FirstOrDefault();
+        }
+
+        /// <summary>The guard ends after ten seconds a time and gives thirty reputation a time.</summary>
+        private void UpdateShouHu()
+        {
+            var task = Player.JinDi.ShouHuTask;
+            if (task != null && Server.Now - task.StartTime >= 10000L * task.TotalTimes)
+            {
+                var item = Player.ShengWang.Items.Find(s => s.ZhongZu == task.Id);
+                item.ShengWang += 30 * task.TotalTimes;
+                Player.JinDi.ShouHuTimes -= task.TotalTimes;
+                Player.JinDi.ShouHuTask = task = null;
+                Player.RestoreJinDi();
+                Reply(ResponseType.ShengWang, item.ZhongZu, Player.JinDi.ShouHuTimes, item.ShengWang);
+            }
+            Reply(ResponseType.ShouHuJinDiStatus, task?.Id ?? 0, task?.TotalTimes, task?.StartTime);
+        }
+
+        /// <summary>
+        /// A fight turn by turn from both sides' levels: the player strikes first, each strike takes
+        /// fifty times the striker's level from the other's hundred times its level.
+        /// </summary>
+        private BattleResponseModel Fight(BattleResultType type, string rival, int rivalLevel, int rivalZhongZu)
+        {
+            var battle = new BattleResponseModel(rival) { BattleType = type };
+            int[] hp = { Player.Level * 100, rivalLevel * 100 };
+            int[] levels = { Player.Level, rivalLevel };
+            battle.Members.Add($"0:{Player.Name}:{hp[0]}:{Player.ZhongZu.Id}");
+            battle.Members.Add($"1:{rival}:{hp[1]}:{rivalZhongZu}");
+            for (int attacker = 0; hp[0] > 0 && hp[1] > 0; attacker = 1 - attacker)
+            {
+                int damage = levels[attacker] * 50;
+                hp[1 - attacker] -= damage;
+                battle.Records.Add(new BattleRecord { AttackerId = attacker, DefenderId = 1 - attacker, Damage = damage, DamageType = DamageType.Normal, Killed = hp[1 - attacker] <= 0 ? 1 : 0 });
+            }
+            battle.IsScuessful = hp[1] <= 0;
+            return battle;
         }
 
         private void Upgrade()
