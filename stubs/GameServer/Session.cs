@@ -186,8 +186,9 @@ namespace GameServer
             {
                 if (practiceTimer == null) return;
                 Player.Age += Player.ExpInterval;
-                Player.Exp.CurrentExp += Player.Exp.Speed;
-                Send(new ExpResponseModel(Player.Exp.CurrentExp, Player.Exp.Speed, (long)Player.Age, true, true, "修炼"));
+                var gain = Player.MiJingTask.StartTime != 0 ? Number.Zero : Player.Exp.Speed;
+                Player.Exp.CurrentExp += gain;
+                Send(new ExpResponseModel(Player.Exp.CurrentExp, gain, (long)Player.Age, true, true, "修炼"));
             }
         }
 
@@ -338,6 +339,45 @@ namespace GameServer
                         Reply(ResponseType.TiaoZhanJinDi, land.Id, land.TiaoZhanLevel);
                     }
                     Send(battle);
+                    break;
+                case RequestType.BiShi:
+                    BiShi();
+                    break;
+                case RequestType.ShiDaoTiaoZhan:
+                    var named = server.Accounts.Find(a => a.Player.Name == ((TiaoZhanRequestModel)model).PlayName && a.Player != Player)?.Player;
+                    if (named == null) Send(new BattleResponseModel { BattleType = BattleResultType.None });
+                    else
+                    {
+                        Player.ShiDao.TiaoZhanCount += 1;
+                        Send(Fight(BattleResultType.TiaoZhanNormal, named.Name, named.Level, named.ZhongZu.Id));
+                    }
+                    break;
+                case RequestType.StartMiJing:
+                    Player.MiJingTask.StartTime = Server.Now;
+                    Reply(ResponseType.MiJingStatus, null, Player.MiJingTask.TotalTimes, Player.MiJingTask.StartTime);
+                    break;
+                case RequestType.StopMiJing:
+                    Player.MiJingTask.TotalTimes += (int)(Server.Now - Player.MiJingTask.StartTime);
+                    Player.MiJingTask.StartTime = 0;
+                    Reply(ResponseType.MiJingStatus, null, Player.MiJingTask.TotalTimes, 0);
+                    break;
+                case RequestType.GetMiJingStatus:
+                    Reply(ResponseType.MiJingStatus, null, Player.MiJingTask.TotalTimes, Player.MiJingTask.StartTime);
+                    break;
+                case RequestType.GanWu:
+                    Player.DunWuDian -= request.Count.Value;
+                    var insight = Player.Exp.Speed * (request.Count.Value * 60000.0 / Player.ExpInterval);
+                    Player.Exp.CurrentExp += insight;
+                    Reply(ResponseType.DunWuDian, null, Player.DunWuDian);
+                    SendExp(insight, true, "感悟");
+                    break;
+                case RequestType.AutoPractice:
+                    var practice = Player.Exp.Speed * request.Id.Value;
+                    Player.Exp.CurrentExp += practice;
+                    SendExp(practice, true, "秘修");
+                    break;
+                case RequestType.Ranking:
+                    Ranking((RankType)request.Id.Value);
                     break;
                 case RequestType.UpgradePlayer:
                     Upgrade();
@@ -498,6 +538,54 @@ namespace GameServer
         private int DaoZhongs()
         {
             return server.Accounts.Count(a => a.Player.GetLocation() >= Player.GetLocation());
+        }
+
+        /// <summary>
+        /// A duel with the stored player nearest in level; the winner's rewards are trial points
+        /// and dao heart, and the counts, rewards and log go back in ShiDaoStatus.
+        /// </summary>
+        private void BiShi()
+        {
+            var rival = server.Accounts.Select(a => a.Player).Where(p => p != Player).OrderBy(p => Math.Abs(p.Level - Player.Level)).FirstOrDefault();
+            if (rival == null)
+            {
+                Send(new BattleResponseModel { BattleType = BattleResultType.None });
+                return;
+            }
+            var battle = Fight(BattleResultType.BiShi, rival.Name, rival.Level, rival.ZhongZu.Id);
+            int points = battle.IsScuessful ? 10 : 2;
+            battle.Rewards = $"ShiDaoJiFen:{points}|DaoXin:{(battle.IsScuessful ? 1 : 0)}|";
+            battle.JiFen = points;
+            Player.ShiDao.ShiDaoCount += 1;
+            Player.ApplyRewards(battle.Rewards);
+            Player.ShiDao.BattleLog.Add(new ShiDaoLog(battle.IsScuessful, (long)Player.Age, Player.ShiDao.ShiDaoCount, rival.Level, rival.Name, points, ResourceType.ShiDaoJiFen));
+            Send(battle);
+            var status = new ShiDaoStatusResponseModel { ShiDaoCount = Player.ShiDao.ShiDaoCount, TiaoZhanCount = Player.ShiDao.TiaoZhanCount, Rewards = battle.Rewards };
+            status.Logs.AddRange(Player.ShiDao.BattleLog.Select(Server.ToJson));
+            Send(status);
+        }
+
+        /// <summary>The stored players the asked list holds, ordered by its value.</summary>
+        private void Ranking(RankType type)
+        {
+            var players = server.Accounts.Select(a => a.Player);
+            switch (type)
+            {
+                case RankType.SameLevel: players = players.Where(p => p.Level == Player.Level).OrderByDescending(p => p.Exp.CurrentExp.ToDouble()); break;
+                case RankType.SameArea: players = players.Where(p => p.GetLocation() == Player.GetLocation()).OrderByDescending(p => p.Level); break;
+                case RankType.DaoHang: players = players.OrderByDescending(p => p.DaoHang.Count); break;
+                case RankType.ShiDao: players = players.OrderByDescending(p => p.ShiDao.JiFen); break;
+                case RankType.ZhongZu: players = players.Where(p => p.ZhongZu.Id == Player.ZhongZu.Id).OrderByDescending(p => p.Level); break;
+                case RankType.JinDi: players = players.OrderByDescending(p => p.JinDi.Items.Sum(j => j.TiaoZhanLevel)); break;
+            }
+            var model = new RankingResponseModel();
+            model.RankingRecords.AddRange(players.Select((p, i) => new RankingRecord
+            {
+                Id = i + 1, Name = p.Name, Level = p.Level, Age = (long)p.Age, ChengHaoLocationId = p.ChengHao.ActiveLocation, ChengHaoId = p.ChengHao.ActiveId,
+                DaoXin = p.DaoXin.TotalCount, XianYuan = p.XianYuan.Total, DaoHang = p.DaoHang.Count, ShiDaoJiFen = p.ShiDao.JiFen,
+                LunHui = Server.ToJson(p.LunHui.LunHuis), ZhongZuId = p.ZhongZu.Id, JinDiLevel = p.JinDi.Items.Sum(j => j.TiaoZhanLevel),
+            }));
+            Send(model);
         }
 
         /// <summary>The race's leader: its highest level player.</summary>

@@ -88,11 +88,11 @@ namespace DorraTec.Tests
 
         public static string Text(string path) => Host.Screen.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
-        /// <summary>Closes the open dialogs and shows the login screen alone.</summary>
+        /// <summary>Clears the screen and shows the login screen alone.</summary>
         public static void ShowLogin()
         {
             Start();
-            while (Host.Screen.Find("Dialog") != null) Click("Dialog/" + (Host.Screen.Find("Dialog/ButtonOK") != null ? "ButtonOK" : "ButtonCancel"));
+            UIManager.RemoveChildren(UIManager.Canvas.transform);
             UIManagerAdaptor.ShowUI<LoginUI>();
             Frame();
         }
