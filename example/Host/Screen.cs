@@ -68,7 +68,7 @@ namespace Host
             output.Append(path);
             foreach (var component in t.gameObject.GetComponents())
             {
-                if (component is Text text) output.Append(" \"" + text.text.Replace("\r", "").Replace("\n", "\\n") + "\"");
+                if (component is Text text) output.Append(" \"" + (text.text ?? "").Replace("\r", "").Replace("\n", "\\n") + "\"");
                 if (component is InputField input) output.Append(" [input: " + input.text + "]");
                 if (component is Toggle toggle) output.Append(toggle.isOn ? " [on]" : " [off]");
                 if (component is Button) output.Append(" [button]");

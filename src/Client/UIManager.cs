@@ -32,16 +32,22 @@ public static class UIManager
     {
         var ui = (IUI)Activator.CreateInstance(typeof(UIManager).Assembly.GetType(fullTypeName));
         ui.SetGameObject(LoadPrefabControl(fullTypeName));
-        ui.Start();
-        ShowIUI(ui);
+        ShowIUI(ui, ui.Start);
     }
 
     public static void ShowIUI(IUI ui)
+    {
+        ShowIUI(ui, null);
+    }
+
+    /// <summary>Other UIs are hidden before the new one starts, so what its start shows stays.</summary>
+    private static void ShowIUI(IUI ui, Action start)
     {
         if (ui.GetShowMode() == UIShowMode.HideOther)
         {
             HideOther(ui);
         }
+        start?.Invoke();
         ui.SetActive(true);
         shownUIs.Add(ui);
     }

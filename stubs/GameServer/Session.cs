@@ -163,6 +163,7 @@ namespace GameServer
                 reward.Records.Add(new ResourceRecord { ResourceType = ResourceType.Exp, Number = new NumberRecord(offlineGain) });
                 Send(reward);
             }
+            Send(new MessageResponseModel("欢迎道友" + Player.Name + "重返" + GameData.Instance.Locations[Player.GetLocation() - 1].Name));
             practiceTimer?.Dispose();
             practiceTimer = new Timer(_ => Practice(), null, Player.ExpInterval, Player.ExpInterval);
         }
@@ -378,6 +379,57 @@ namespace GameServer
                     break;
                 case RequestType.Ranking:
                     Ranking((RankType)request.Id.Value);
+                    break;
+                case RequestType.ResetPassword:
+                    var reset = (ResetPasswordRequestModel)model;
+                    var user = server.Accounts.Find(a => a.Username == reset.Username);
+                    var result = user == null ? ResetPasswordResult.UserNoExists : user.Password != reset.OldPassword ? ResetPasswordResult.Failed
+                        : reset.NewPassword == reset.OldPassword ? ResetPasswordResult.DuplicatePassword : ResetPasswordResult.Succeeded;
+                    if (result == ResetPasswordResult.Succeeded) user.Password = reset.NewPassword;
+                    Reply(ResponseType.ResetPassword, (int)result);
+                    break;
+                case RequestType.ChangeDaoHao:
+                    var newName = ((ChangeDaoHaoRequestModel)model).NewDaoHao;
+                    if (server.Accounts.Any(a => a.Player.Name == newName)) Reply(ResponseType.ChangeDaoHao, (int)ChangeDaoHaoResult.PlayerNameExists);
+                    else
+                    {
+                        Player.Name = newName;
+                        Player.LunHui.UsedLunHuiCount += 1;
+                        Reply(ResponseType.ChangeDaoHao, (int)ChangeDaoHaoResult.Successded);
+                    }
+                    break;
+                case RequestType.ActiveChengHao:
+                    Player.ChengHao.ActiveId = request.Id.Value;
+                    Player.ChengHao.ActiveLocation = request.Count.Value;
+                    Player.RestoreExp();
+                    Reply(ResponseType.ChengHaoChanged, request.Id, request.Count);
+                    break;
+                case RequestType.LunHui:
+                    if (Player.Level < GameData.Instance.LunHuis.Find(l => l.Id == request.Id.Value).RequiredLevel)
+                    {
+                        Reply(ResponseType.LunHui, (int)LunHuiResult.Failed);
+                        break;
+                    }
+                    Player.LunHui.LunHuis.Add(request.Id.Value);
+                    Player.Level = Player.Exp.Level = 1;
+                    Player.Exp.CurrentExp = new Number();
+                    Player.DunWuDian = 0;
+                    Player.Restore();
+                    Reply(ResponseType.LunHui, (int)LunHuiResult.Successded);
+                    SendPlayerInfo();
+                    break;
+                case RequestType.ActiveTianFu:
+                    Player.TianFu.ActiveId = request.Id.Value;
+                    Player.TianFu.LastActiveTimestamp = Server.Now;
+                    Reply(ResponseType.ActiveTianFu, request.Id, null, Player.TianFu.LastActiveTimestamp);
+                    break;
+                case RequestType.UpgradeTianFu:
+                    var talent = Player.TianFu.Items.Find(t => t.Id == request.Id.Value);
+                    talent.Level += 1;
+                    Player.TianFu.UsedTianFuDian += 1;
+                    Player.TianFu.Restore();
+                    Reply(ResponseType.UpgradeTianFu, talent.Id, talent.Level);
+                    Reply(ResponseType.TianFuDianChanged, null, Player.TianFu.UsedTianFuDian);
                     break;
                 case RequestType.UpgradePlayer:
                     Upgrade();

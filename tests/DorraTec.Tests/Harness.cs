@@ -33,6 +33,17 @@ namespace DorraTec.Tests
             Game.AppSetting.Port = Server.Port;
         }
 
+        /// <summary>Starts the program again as the engine would, with what it saved on this device.</summary>
+        public static void Restart()
+        {
+            UIManager.RemoveChildren(UIManager.Canvas.transform);
+            PlayerPrefs.Reload();
+            game = new GameObject("Game").GetComponent<Game>();
+            game.Start();
+            Game.AppSetting.Port = Server.Port;
+            Frame();
+        }
+
         /// <summary>Registers a new account through the login screen and logs in with it.</summary>
         public static GameServer.Account Enter(int level = 1, bool testGroup = false)
         {

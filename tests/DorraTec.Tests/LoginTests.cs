@@ -1,4 +1,3 @@
-using System.IO;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -46,7 +45,10 @@ namespace DorraTec.Tests
             Click("Dialog/ButtonOK");
 
             var account = Enter(level: 12);
-            Assert.Contains("Username\t" + account.Username, File.ReadAllText(PlayerPrefs.FilePath));
+            Restart();
+            Assert.Contains("Login/LoginPanel/PanelUserName/InputFieldUserName [input: " + account.Username + "]", Host.Screen.Show());
+            Click("Login/ButtonLogin");
+            WaitFor(() => Host.Screen.Find("Main") != null);
             var level = GameData.Instance.Levels[11];
             Assert.Equal(account.Player.Name, Text("Main/TextName"));
             Assert.Contains(level.Name, Text("Main/TextLevel"));
