@@ -25,6 +25,7 @@ namespace DorraTec.Tests
         [Fact]
         public void TheRealmGivesDaoSeedsAndBreaksThroughAtItsLastLevel()
         {
+            Enter(level: 100);
             var account = Enter(level: 100, testGroup: true);
             Click("Main/ButtonJieMian");
             WaitFor(() => Host.Screen.Find("Loading") == null && Host.Screen.Find("JieMian/ScrollViewVertical/Viewport/Content/JieMianItem[1]") != null);

@@ -89,11 +89,11 @@ namespace DorraTec.Tests
         [Fact]
         public void EachRankingListsTheStoredPlayersInItsOrder()
         {
-            var account = Enter(level: 320, testGroup: true);
+            var account = Enter(level: 399, testGroup: true);
             lock (Server.Lock)
             {
                 account.Player.ZhongZu.Id = 4;
-                account.Player.JinDi.Items[0].TiaoZhanLevel = 1;
+                account.Player.JinDi.Items[0].TiaoZhanLevel = 5;
                 account.Player.DaoHang.Count = 999999;
                 account.Player.ShiDao.JiFen = 999999;
                 account.Player.Restore();
@@ -111,7 +111,7 @@ namespace DorraTec.Tests
             }
             Click("Ranking/ButtonRankingSameLevel");
             WaitFor(() => Host.Screen.Find("Loading") == null);
-            lock (Server.Lock) Assert.Equal(Server.Accounts.Count(a => a.Player.Level == 320), Host.Screen.Find(Rows + "[0]").transform.parent.childCount);
+            lock (Server.Lock) Assert.Equal(Server.Accounts.Count(a => a.Player.Level == 399), Host.Screen.Find(Rows + "[0]").transform.parent.childCount);
         }
     }
 }
