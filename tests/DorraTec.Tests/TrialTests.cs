@@ -109,9 +109,7 @@ namespace DorraTec.Tests
                 Assert.Equal(account.Player.Name, Text(Rows + "[0]/TextName").Split('·').Last().Replace("</color>", "").Split('>').Last());
                 Assert.Equal("我的排名 1", Text("Ranking/MyRanking/TextRanking"));
             }
-            Click("Ranking/ButtonRankingSameLevel");
-            WaitFor(() => Host.Screen.Find("Loading") == null);
-            lock (Server.Lock) Assert.Equal(Server.Accounts.Count(a => a.Player.Level == 399), Host.Screen.Find(Rows + "[0]").transform.parent.childCount);
+            lock (Server.Lock) Assert.Equal(Server.Accounts.Count(a => a.Player.GetLocation() == 4), Host.Screen.Find(Rows + "[0]").transform.parent.childCount);
         }
     }
 }
