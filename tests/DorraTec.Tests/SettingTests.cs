@@ -144,6 +144,17 @@ namespace DorraTec.Tests
             lock (Server.Lock) Assert.Equal(1, account.Player.Level);
         }
 
+        private static void OpenTianFu()
+        {
+            Relogin();
+            Click("Main/ButtonPractice");
+            Frame();
+            Click("Practice/ButtonZiZhi");
+            Frame();
+            Click("ZiZhi/ButtonTianFu");
+            Frame();
+        }
+
         [Fact]
         public void ATalentIsActivatedAndUpgradedWithItsCosts()
         {
@@ -153,13 +164,7 @@ namespace DorraTec.Tests
                 account.Player.ZhongZu.Id = 1;
                 account.Player.Restore();
             }
-            Relogin();
-            Click("Main/ButtonPractice");
-            Frame();
-            Click("Practice/ButtonZiZhi");
-            Frame();
-            Click("ZiZhi/ButtonTianFu");
-            Frame();
+            OpenTianFu();
             var talent = "TianFu/PanelContent/ScrollViewVertical/Viewport/Content/TianFuItem[0]";
             Assert.Equal("4", Text("TianFu/TextBenYuan"));
             Assert.Contains("人族血脉", Text(talent + "/TextName"));
@@ -175,13 +180,7 @@ namespace DorraTec.Tests
                 account.Player.DaoXin.TotalRequestedCount = 10;
                 account.Player.DunWuDian = 100;
             }
-            Relogin();
-            Click("Main/ButtonPractice");
-            Frame();
-            Click("Practice/ButtonZiZhi");
-            Frame();
-            Click("ZiZhi/ButtonTianFu");
-            Frame();
+            OpenTianFu();
             Click(talent + "/ButtonAction");
             WaitFor(() => Text("TianFu/TextBenYuan") == "3");
             Assert.Equal(1, Global.Player.TianFu.Items.Find(t => t.Id == 1).Level);
