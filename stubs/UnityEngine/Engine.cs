@@ -54,14 +54,9 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
     }
 
-    public class Behaviour : Component
-    {
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
     }
 
@@ -80,8 +75,6 @@ namespace UnityEngine
         public Transform transform { get; }
 
         public bool activeSelf => active;
-
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
@@ -124,10 +117,6 @@ namespace UnityEngine
         public Transform parent { get; private set; }
 
         public Vector3 position { get; set; }
-
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {

@@ -109,7 +109,7 @@ namespace DorraTec.Tests
                 Assert.Equal(account.Player.Name, Text(Rows + "[0]/TextName").Split('·').Last().Replace("</color>", "").Split('>').Last());
                 Assert.Equal("我的排名 1", Text("Ranking/MyRanking/TextRanking"));
             }
-            lock (Server.Lock) Assert.Equal(Server.Accounts.Count(a => a.Player.GetLocation() == 4), Host.Screen.Find(Rows + "[0]").transform.parent.childCount);
+            lock (Server.Lock) Assert.Equal(Server.Accounts.Count(a => a.Player.GetLocation() == 4), Host.Screen.Find(Rows + "[0]").transform.parent.Cast<UnityEngine.Transform>().Count());
         }
     }
 }
