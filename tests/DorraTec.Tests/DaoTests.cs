@@ -99,7 +99,7 @@ namespace DorraTec.Tests
             WaitFor(() => Text(Path + "/TextLevel") == "1/4", 15000);
             WaitFor(() => Global.Player.DaoHang.WuDaoTask == null);
             Assert.Equal(1, Global.Player.DaoHang.Count);
-            Assert.Equal("道心涣散+1", Text(Path + "/TextCount"));
+            WaitFor(() => Text(Path + "/TextCount") == "道心涣散+1");
         }
 
         [Fact]

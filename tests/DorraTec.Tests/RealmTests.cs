@@ -108,7 +108,7 @@ namespace DorraTec.Tests
             Click("JinDi/ButtonShouHu");
             WaitFor(() => Shows("正在守护禁地"));
             WaitFor(() => Shows("声望"), 25000);
-            Assert.Null(Global.Player.JinDi.ShouHuTask);
+            WaitFor(() => Global.Player.JinDi.ShouHuTask == null);
             Assert.Equal(before + 30, Global.Player.ShengWang.Items.Find(s => s.ZhongZu == 2).ShengWang);
             Assert.Equal(0, Global.Player.JinDi.ShouHuTimes);
             Click("JinDi/ButtonShouHu");

@@ -87,7 +87,7 @@ namespace DorraTec.Tests
             Assert.Contains("道心*10", Text("Reward/ScrollViewVertical/Viewport/Content/RewardItem/TextBuff"));
             Click("Reward/ScrollViewVertical/Viewport/Content/RewardItem/ButtonAction");
             WaitFor(() => Global.Player.TianDaoGifts.Count == 0);
-            Assert.Null(Host.Screen.Find("Reward/ScrollViewVertical/Viewport/Content/RewardItem"));
+            WaitFor(() => Host.Screen.Find("Reward/ScrollViewVertical/Viewport/Content/RewardItem") == null);
             WaitFor(() => Shows("获得道心 + 10"));
             Assert.Equal(10, Global.Player.DaoXin.TotalRequestedCount);
             lock (Server.Lock) Assert.Empty(account.Player.TianDaoGifts);
