@@ -12,7 +12,7 @@ namespace GameServer
     /// One client connection: requests are decrypted and read with the client's own
     /// MessageHandler and models, and each gets the reply that the client's handler reads.
     /// </summary>
-    public partial class Session : MessageHandler
+    public class Session : MessageHandler
     {
         private readonly Server server;
         private readonly TcpClient client;
@@ -50,14 +50,20 @@ namespace GameServer
             {
                 practiceTimer?.Dispose();
                 practiceTimer = null;
-                if (account != null && account.Session == this)
-                {
-                    account.Session = null;
-                    account.LoggedOutAt = Server.Now;
-                }
+                LogOut();
             }
             client.Close();
             server.Closed(this);
+        }
+
+        /// <summary>The account this connection holds is logged out from now on.</summary>
+        private void LogOut()
+        {
+            if (account != null && account.Session == this)
+            {
+                account.Session = null;
+                account.LoggedOutAt = Server.Now;
+            }
         }
 
         protected override void InitializeHandlersCore()
@@ -96,6 +102,17 @@ namespace GameServer
         private void Reply(short type, int? id = null, int? value32 = null, long? value64 = null)
         {
             Send(new CommonResponseModel(type) { Id = id, ValueInt32 = value32, ValueInt64 = value64 });
+        }
+
+        private static TaskObject NewTask(int id, int totalTimes = 0)
+        {
+            return new TaskObject { Id = id, TotalTimes = totalTimes, StartTime = Server.Now };
+        }
+
+        /// <summary>A task's status: its id (0 for none), times and start.</summary>
+        private void ReplyTask(short type, TaskObject task)
+        {
+            Reply(type, task?.Id ?? 0, task?.TotalTimes, task?.StartTime);
         }
 
         private void Register(RegisterRequestModel request)
@@ -137,11 +154,7 @@ namespace GameServer
                 Send(new AuthenticateResponseModel(AuthenticateResult.Failed));
                 return;
             }
-            if (account != null && account != found)
-            {
-                account.Session = null;
-                account.LoggedOutAt = Server.Now;
-            }
+            if (account != found) LogOut();
             if (found.Session != null && found.Session != this) found.Session.Close();
             account = found;
             account.Session = this;
@@ -193,6 +206,12 @@ namespace GameServer
             }
         }
 
+        /// <summary>The exp that practice gives in the minutes given.</summary>
+        private Number PracticeMinutes(int minutes)
+        {
+            return Player.Exp.Speed * (minutes * 60000.0 / Player.ExpInterval);
+        }
+
         private void SendExp(Number delta, bool gained, string reason)
         {
             Send(new ExpResponseModel(Player.Exp.CurrentExp, delta, 0, gained, false, reason));
@@ -215,22 +234,19 @@ namespace GameServer
                     Reply(ResponseType.AdRequest, null, 1, 1);
                     break;
                 case RequestType.WuDao:
-                    Player.DaoXin.LearnTask = new TaskObject { Id = request.Id.Value, StartTime = Server.Now };
-                    Reply(ResponseType.WuDaoStatus, request.Id, null, Player.DaoXin.LearnTask.StartTime);
+                    ReplyTask(ResponseType.WuDaoStatus, Player.DaoXin.LearnTask = NewTask(request.Id.Value));
                     break;
                 case RequestType.UpdateWuDao:
                     UpdateWuDao();
                     break;
                 case RequestType.RongHeTianDao:
-                    Player.DaoXin.RongHeTask = new TaskObject { Id = request.Id.Value, StartTime = Server.Now };
-                    Reply(ResponseType.RongHeTianDaoStatus, request.Id, null, Player.DaoXin.RongHeTask.StartTime);
+                    ReplyTask(ResponseType.RongHeTianDaoStatus, Player.DaoXin.RongHeTask = NewTask(request.Id.Value));
                     break;
                 case RequestType.UpdateRongHeTianDao:
                     UpdateRongHeTianDao();
                     break;
                 case RequestType.DaoHangWuDao:
-                    Player.DaoHang.WuDaoTask = new TaskObject { Id = request.Id.Value, TotalTimes = request.Count.Value, StartTime = Server.Now };
-                    Reply(ResponseType.DaoHangStatus, request.Id, request.Count, Player.DaoHang.WuDaoTask.StartTime);
+                    ReplyTask(ResponseType.DaoHangStatus, Player.DaoHang.WuDaoTask = NewTask(request.Id.Value, request.Count.Value));
                     break;
                 case RequestType.DaoHangWuDaoStatus:
                     UpdateDaoHang();
@@ -262,15 +278,13 @@ namespace GameServer
                     Reply(ResponseType.XianYuan, null, 1, 1);
                     break;
                 case RequestType.ExploreFuDi:
-                    Player.XianYuan.ExploreTask = new TaskObject { Id = request.Id.Value, StartTime = Server.Now };
-                    Reply(ResponseType.ExploreFudi, request.Id, 0, Player.XianYuan.ExploreTask.StartTime);
+                    ReplyTask(ResponseType.ExploreFudi, Player.XianYuan.ExploreTask = NewTask(request.Id.Value));
                     break;
                 case RequestType.FudiStatus:
                     UpdateExplore();
                     break;
                 case RequestType.SweepFudi:
-                    Player.XianYuan.SweepTask = new TaskObject { Id = request.Id.Value, TotalTimes = request.Count.Value, StartTime = Server.Now };
-                    Reply(ResponseType.SweepFudiStatus, request.Id, request.Count, Player.XianYuan.SweepTask.StartTime);
+                    ReplyTask(ResponseType.SweepFudiStatus, Player.XianYuan.SweepTask = NewTask(request.Id.Value, request.Count.Value));
                     break;
                 case RequestType.SweepFudiStatus:
                     UpdateSweep();
@@ -324,8 +338,7 @@ namespace GameServer
                     }
                     break;
                 case RequestType.ShouHuJinDi:
-                    Player.JinDi.ShouHuTask = new TaskObject { Id = request.Id.Value, TotalTimes = Player.JinDi.ShouHuTimes, StartTime = Server.Now };
-                    Reply(ResponseType.ShouHuJinDiStatus, request.Id, Player.JinDi.ShouHuTask.TotalTimes, Player.JinDi.ShouHuTask.StartTime);
+                    ReplyTask(ResponseType.ShouHuJinDiStatus, Player.JinDi.ShouHuTask = NewTask(request.Id.Value, Player.JinDi.ShouHuTimes));
                     break;
                 case RequestType.GetShouHuJinDiStatus:
                     UpdateShouHu();
@@ -367,7 +380,7 @@ namespace GameServer
                     break;
                 case RequestType.GanWu:
                     Player.DunWuDian -= request.Count.Value;
-                    var insight = Player.Exp.Speed * (request.Count.Value * 60000.0 / Player.ExpInterval);
+                    var insight = PracticeMinutes(request.Count.Value);
                     Player.Exp.CurrentExp += insight;
                     Reply(ResponseType.DunWuDian, null, Player.DunWuDian);
                     SendExp(insight, true, "感悟");
@@ -481,7 +494,7 @@ namespace GameServer
                 Player.DaoXin.LearnTask = task = null;
                 Reply(ResponseType.WuDaoUpdate, item.Id, item.MadeItems);
             }
-            Reply(ResponseType.WuDaoStatus, task?.Id ?? 0, null, task?.StartTime);
+            ReplyTask(ResponseType.WuDaoStatus, task);
         }
 
         private void UpdateRongHeTianDao()
@@ -500,7 +513,7 @@ namespace GameServer
                 Reply(ResponseType.RongHeTianDaoUpdate, item.Id, item.RongHeTimes);
                 Send(new DaoGuoResponseModel(Server.ToJson(fruit)) { RongHeDaoGuoResult = RongHeDaoGuoResult.Successded });
             }
-            Reply(ResponseType.RongHeTianDaoStatus, task?.Id ?? 0, null, task?.StartTime);
+            ReplyTask(ResponseType.RongHeTianDaoStatus, task);
         }
 
         /// <summary>Meditation on a dao path: each session gains the data's least dao path for its turn.</summary>
@@ -519,7 +532,7 @@ namespace GameServer
                 Reply(ResponseType.DaoHangValue, null, gain, Player.DaoHang.Count);
                 Reply(ResponseType.DaoHangItemStatus, item.Id, item.Count, item.Turns);
             }
-            Reply(ResponseType.DaoHangStatus, task?.Id ?? 0, task?.TotalTimes, task?.StartTime);
+            ReplyTask(ResponseType.DaoHangStatus, task);
         }
 
         private void UpdateExplore()
@@ -528,7 +541,7 @@ namespace GameServer
             if (task == null) return;
             if (Server.Now - task.StartTime < Duration(GameData.Instance.XianYuans.Find(d => d.Id == task.Id).ExploreHours * 3600 * 1000))
             {
-                Reply(ResponseType.ExploreFudi, task.Id, 0, task.StartTime);
+                ReplyTask(ResponseType.ExploreFudi, task);
                 return;
             }
             var item = Player.XianYuan.Items.Find(d => d.Id == task.Id);
@@ -550,7 +563,7 @@ namespace GameServer
                 Reply(ResponseType.SweepFudi, task.Id, task.TotalTimes);
                 task = null;
             }
-            Reply(ResponseType.SweepFudiStatus, task?.Id ?? 0, task?.TotalTimes, task?.StartTime);
+            ReplyTask(ResponseType.SweepFudiStatus, task);
         }
 
         private void SendGifts()
@@ -573,7 +586,7 @@ namespace GameServer
                 switch (type)
                 {
                     case ResourceType.Exp:
-                        var gain = Player.Exp.Speed * (gift.Count * 60000.0 / Player.ExpInterval);
+                        var gain = PracticeMinutes(gift.Count);
                         Player.Exp.CurrentExp += gain;
                         SendExp(gain, true, gift.Title);
                         break;
@@ -659,7 +672,7 @@ namespace GameServer
                 Player.RestoreJinDi();
                 Reply(ResponseType.ShengWang, item.ZhongZu, Player.JinDi.ShouHuTimes, item.ShengWang);
             }
-            Reply(ResponseType.ShouHuJinDiStatus, task?.Id ?? 0, task?.TotalTimes, task?.StartTime);
+            ReplyTask(ResponseType.ShouHuJinDiStatus, task);
         }
 
         /// <summary>
