@@ -2,7 +2,7 @@
 // runs frames until the game quits. It is also the screen and the input: between frames it reads
 // commands on standard input:
 //   show              the shown UIs' active objects as paths, with texts, toggles and buttons
-//   click PATH        clicks a Button, or turns a Toggle on
+//   click PATH        clicks a Button, or turns a Toggle on (the rest of the line is the path)
 //   type PATH TEXT    sets an InputField's text and raises its onEndEdit
 //   quit              ends the program
 using System;
@@ -42,7 +42,8 @@ while (running)
                 Console.WriteLine(".");
                 break;
             case "click":
-                if (!Screen.Click(parts[1])) Console.WriteLine("no button or toggle: " + parts[1]);
+                var path = string.Join(" ", parts[1..]);
+                if (!Screen.Click(path)) Console.WriteLine("no button or toggle: " + path);
                 break;
             case "type":
                 if (!Screen.Type(parts[1], parts.Length > 2 ? parts[2] : "")) Console.WriteLine("no input field: " + parts[1]);

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -22,8 +23,8 @@ namespace Host
         {
             var target = Find(path);
             if (target == null) return false;
-            if (target.GetComponents().OfType<Toggle>().FirstOrDefault() is Toggle toggle) toggle.isOn = true;
-            else if (target.GetComponents().OfType<Button>().FirstOrDefault() is Button button) button.onClick.Invoke();
+            if (target.GetComponents().OfType<Toggle>().FirstOrDefault() is Toggle toggle) Raise(() => toggle.isOn = true);
+            else if (target.GetComponents().OfType<Button>().FirstOrDefault() is Button button) Raise(button.onClick.Invoke);
             else return false;
             return true;
         }
@@ -32,8 +33,21 @@ namespace Host
         {
             if (!(Find(path)?.GetComponents().OfType<InputField>().FirstOrDefault() is InputField field)) return false;
             field.text = text;
-            field.onEndEdit.Invoke(text);
+            Raise(() => field.onEndEdit.Invoke(text));
             return true;
+        }
+
+        /// <summary>As the engine's event system does, an exception that a handler throws is logged and the game goes on.</summary>
+        private static void Raise(Action handlers)
+        {
+            try
+            {
+                handlers();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+            }
         }
 
         /// <summary>The active object at a path that Show prints, or null.</summary>
