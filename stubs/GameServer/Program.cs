@@ -1,6 +1,6 @@
-// Stand-in for the game server: not the game's rules rebuilt, only enough that every request the
-// client sends gets the reply its handler reads, computed from the request and from the accounts
-// held in memory. It speaks the client's framing and encryptors (DorraTec.Network,
+// Stand-in for the game's server, in memory, for running and testing the client: not the game's
+// rules rebuilt, only enough that every request the client sends gets the reply its handler reads,
+// computed from the request and from the accounts held in memory. It speaks the client's framing and encryptors (DorraTec.Network,
 // DorraTec.Crypto) and keeps each account's DorraTec.Data.Player.
 //   dotnet run --project stubs/GameServer -- [port] [--start-level N] [--test-group] [--version V]
 using System;

@@ -1,3 +1,5 @@
+// Stand-in for the game's server, in memory, for running and testing the client: the accounts, the
+// listener, and the player's persisted JSON.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,6 +40,8 @@ namespace GameServer
         public readonly object Lock = new object();
         public readonly Options Options;
         public readonly List<Account> Accounts = new List<Account>();
+        /// <summary>Each race's leader by a won challenge.</summary>
+        public readonly Dictionary<int, Player> ZuZhangs = new Dictionary<int, Player>();
         private readonly List<Session> sessions = new List<Session>();
         private TcpListener listener;
 

@@ -1,3 +1,5 @@
+// Stand-in for the game's server, in memory, for running and testing the client: one connection's
+// requests and the replies that the client's handlers read.
 using System;
 using System.Linq;
 using System.Net.Sockets;
@@ -161,13 +163,14 @@ namespace GameServer
             Send(new AuthenticateResponseModel(AuthenticateResult.Succeeded, server.Options.Version));
             Number offlineGain = Number.Zero;
             long away = account.LoggedOutAt == 0 ? 0 : Server.Now - account.LoggedOutAt;
+            account.LoggedOutAt = 0;
             if (away > 0)
             {
                 offlineGain = Player.Exp.Speed * (double)(away / Player.ExpInterval);
                 Player.Exp.CurrentExp += offlineGain;
             }
             SendPlayerInfo();
-            Send(new ExpResponseModel(Player.Exp.CurrentExp, offlineGain, (long)Player.Age, offlineGain > Number.Zero, true, "离线修炼"));
+            if (offlineGain > Number.Zero) Send(new ExpResponseModel(Player.Exp.CurrentExp, offlineGain, (long)Player.Age, true, true, "离线修炼"));
             SendLogEvents();
             if (Player.JinDi.ShouHuTask == null) Reply(ResponseType.ShouHuJinDiStatus, 0);
             if (away > 0)
@@ -253,6 +256,11 @@ namespace GameServer
                     break;
                 case RequestType.JiHuoDaoGuo:
                     var fruit = Player.DaoGuo.Items.Find(d => d.Id == request.Id.Value);
+                    if (!fruit.IsActive && Player.DaoGuo.Items.Count(d => d.IsActive) >= GameData.Instance.Locations[Player.GetLocation() - 1].ActiveDaoGuoCount)
+                    {
+                        Reply(ResponseType.JiHuoDaoGuoStatus, fruit.Id, 0, 2);
+                        break;
+                    }
                     fruit.IsActive = !fruit.IsActive;
                     Player.DaoGuo.Restore();
                     Reply(ResponseType.JiHuoDaoGuoStatus, fruit.Id, fruit.IsActive ? 1 : 0);
@@ -267,9 +275,16 @@ namespace GameServer
                     break;
                 case RequestType.UpgradeDaoGuo:
                     var upgraded = Player.DaoGuo.Items.Find(d => d.Id == request.Id.Value);
-                    upgraded.Level += 1;
                     var consume = GameData.Instance.DaoGuos.Find(d => d.Id == upgraded.Quality).UpgradeDunWuConsume;
+                    if (Player.DunWuDian < consume)
+                    {
+                        Send(new DaoGuoUpgradeResponseModel(upgraded.Id, upgraded.Level, consume, DaoGuoUpgradeResult.DunWuDianNotEnough));
+                        break;
+                    }
+                    upgraded.Level += 1;
+                    Player.DunWuDian -= consume;
                     Send(new DaoGuoUpgradeResponseModel(upgraded.Id, upgraded.Level, consume, DaoGuoUpgradeResult.Successded));
+                    Reply(ResponseType.DunWuDian, null, Player.DunWuDian);
                     break;
                 case RequestType.GetXianYuan:
                     Player.XianYuan.Count += 1;
@@ -317,15 +332,15 @@ namespace GameServer
                     Send(populations);
                     break;
                 case RequestType.LocationZhongZuStatus:
-                    var races = new LocationZhongZuResponseModel { ZuZhang = ZuZhang(Player.ZhongZu.Id)?.Name, RequestTiaoZhanTimestamp = Player.ZhongZu.RequestTiaoZhanTimestamp };
-                    foreach (var race in GameData.Instance.ZhongZus) races.Populations[race.Id] = server.Accounts.Count(a => a.Player.ZhongZu.Id == race.Id);
-                    Send(races);
+                    SendZhongZuStatus();
                     break;
                 case RequestType.ChangeZhongZu:
                     Player.ZhongZu.Id = request.Id.Value;
                     Player.ZhongZu.ChangedCount += 1;
                     Player.Restore();
                     Reply(ResponseType.ChangeZhongZu, Player.ZhongZu.Id, Player.ZhongZu.ChangedCount);
+                    SendPlayerInfo();
+                    SendZhongZuStatus();
                     break;
                 case RequestType.TiaoZhanZuZhang:
                     var leader = ZuZhang(Player.ZhongZu.Id);
@@ -334,7 +349,9 @@ namespace GameServer
                     else
                     {
                         Player.ZhongZu.TiaoZhanCount += 1;
-                        Send(Fight(BattleResultType.TiaoZhanZuZhang, leader.Name, leader.Level, leader.ZhongZu.Id));
+                        var challenge = Fight(BattleResultType.TiaoZhanZuZhang, leader.Name, leader.Level, leader.ZhongZu.Id);
+                        if (challenge.IsScuessful) server.ZuZhangs[Player.ZhongZu.Id] = Player;
+                        Send(challenge);
                     }
                     break;
                 case RequestType.ShouHuJinDi:
@@ -379,6 +396,7 @@ namespace GameServer
                     Reply(ResponseType.MiJingStatus, null, Player.MiJingTask.TotalTimes, Player.MiJingTask.StartTime);
                     break;
                 case RequestType.GanWu:
+                    if (Player.DunWuDian < request.Count.Value) break;
                     Player.DunWuDian -= request.Count.Value;
                     var insight = PracticeMinutes(request.Count.Value);
                     Player.Exp.CurrentExp += insight;
@@ -558,7 +576,11 @@ namespace GameServer
             var data = task == null ? null : GameData.Instance.XianYuans.Find(d => d.Id == task.Id);
             if (task != null && Server.Now - task.StartTime >= data.SweepInSecond * 1000 * Player.JinDi.GetTimeRatio() * task.TotalTimes)
             {
-                Player.XianYuan.Items.Find(d => d.Id == task.Id).SweepedTimes += task.TotalTimes;
+                var item = Player.XianYuan.Items.Find(d => d.Id == task.Id);
+                item.SweepedTimes += task.TotalTimes;
+                var gain = Player.Exp.Speed * data.GainExpPercentage / 100 * item.MadeItems * task.TotalTimes;
+                Player.Exp.CurrentExp += gain;
+                SendExp(gain, true, data.Name + "扫荡");
                 Player.XianYuan.SweepTask = null;
                 Reply(ResponseType.SweepFudi, task.Id, task.TotalTimes);
                 task = null;
@@ -653,10 +675,19 @@ namespace GameServer
             Send(model);
         }
 
-        /// <summary>The race's leader: its highest level player.</summary>
+        /// <summary>The race's leader: the last who won the challenge while still of the race, else its highest level player.</summary>
         private Player ZuZhang(int race)
         {
+            if (server.ZuZhangs.TryGetValue(race, out var leader) && leader.ZhongZu.Id == race) return leader;
             return race == 0 ? null : server.Accounts.Select(a => a.Player).Where(p => p.ZhongZu.Id == race).OrderByDescending(p => p.Level).FirstOrDefault();
+        }
+
+        /// <summary>The player's race leader, its challenge time and the population of every race.</summary>
+        private void SendZhongZuStatus()
+        {
+            var races = new LocationZhongZuResponseModel { ZuZhang = ZuZhang(Player.ZhongZu.Id)?.Name, RequestTiaoZhanTimestamp = Player.ZhongZu.RequestTiaoZhanTimestamp };
+            foreach (var race in GameData.Instance.ZhongZus) races.Populations[race.Id] = server.Accounts.Count(a => a.Player.ZhongZu.Id == race.Id);
+            Send(races);
         }
 
         /// <summary>The guard ends after ten seconds a time and gives thirty reputation a time.</summary>
@@ -705,10 +736,17 @@ namespace GameServer
             }
             var cost = Player.Exp.UpgradeExp.Clone();
             Player.Exp.CurrentExp -= cost;
+            bool ascends = Player.Level % 100 == 0;
+            if (ascends) Player.Exp.CurrentExp = new Number();
             Player.Upgrade();
             Player.RestoreExp();
             Send(new PlayerUpgradeResponseModel { Result = CharactorUpgradeResult.Succeeded, Level = Player.Level });
             SendExp(cost, false, "渡劫");
+            if (ascends && Player.DunWuDian > 0)
+            {
+                Player.DunWuDian = 0;
+                Reply(ResponseType.DunWuDian, null, 0);
+            }
             if ((Player.Level - 1) % 10 == 0)
             {
                 Player.LogEvents.Add(new double[] { Player.Age, (Player.Level - 1) / 10 });

@@ -11,12 +11,13 @@ namespace DorraTec.Tests
         private const string Path = "DaoHang/ScrollViewVertical/Viewport/Content/DaoHangItem";
         private const string Fruit = "DaoGuo/PanelContent/ScrollViewVertical/Viewport/Content/DaoGuoItem";
 
-        /// <summary>A player whose first dao is fully learned, holding the dao heart and fruits given.</summary>
-        private static GameServer.Account EnterWithFullDao(int daoHeart, int fruits = 0)
+        /// <summary>A player whose first dao is fully learned, holding the dao heart, fruits and insight points given.</summary>
+        private static GameServer.Account EnterWithFullDao(int daoHeart, int fruits = 0, int insight = 0)
         {
             var account = Enter(level: 11, testGroup: true);
             lock (Server.Lock)
             {
+                account.Player.DunWuDian = insight;
                 account.Player.DaoXin.TotalRequestedCount = daoHeart;
                 account.Player.DaoXin.DaoXinItems.Add(new DaoXinItem { Id = 1, MadeItems = 2 });
                 account.Player.DaoHang.Items.Add(new DaoHangItem { Id = 1 });
@@ -105,7 +106,7 @@ namespace DorraTec.Tests
         [Fact]
         public void AFruitIsActivatedUpgradedAndConsumed()
         {
-            var account = EnterWithFullDao(daoHeart: 2, fruits: 1);
+            var account = EnterWithFullDao(daoHeart: 2, fruits: 1, insight: 2);
             Click("DaoXin/ButtonDaoGuo");
             Frame();
             Click(Fruit + "/PanelJihuoDaoGuo/ButtonUse");
@@ -113,6 +114,7 @@ namespace DorraTec.Tests
             Assert.Null(Host.Screen.Find(Fruit + "/PanelDaoGuo/ButtonSell"));
             Click(Fruit + "/PanelTwoTextAndButton/ButtonAction");
             WaitFor(() => Text(Fruit + "/PanelTwoTextAndButton/TextCount") == "2/5");
+            WaitFor(() => Global.Player.DunWuDian == 0);
             Click(Fruit + "/PanelJihuoDaoGuo/ButtonUse");
             WaitFor(() => Text(Fruit + "/PanelJihuoDaoGuo/ButtonUse/Text") == "激活");
             Click(Fruit + "/PanelDaoGuo/ButtonSell");
