@@ -35,12 +35,12 @@ namespace DorraTec.Data
 		/// </summary>
 		public string SpeedBuffString;
 
+		public Exp() : this(1, 0, 0) { }
+
 		/// <summary>
 		/// Sets SpeedBuff to a zero value so that Restore leaves the base speed untouched until a
 		/// buff is set.
 		/// </summary>
-		public Exp() : this(1, 0, 0) { }
-
 		public Exp(int level, double currentExp, double maxExp)
 		{
 			Level = level;

@@ -47,11 +47,11 @@ namespace DorraTec.Data
 		[Savable]
 		public bool IsWinner;
 
+		public ShiDaoLog() { }
+
 		/// <summary>
 		/// Records one finished match; all values are copied in as given and kept as saved fields.
 		/// </summary>
-		public ShiDaoLog() { }
-
 		public ShiDaoLog(bool isWinner, long age, int times, int enemeyLevel, string enemeyName, long rewards, ResourceType rewardsType)
 		{
 			IsWinner = isWinner;

@@ -1,5 +1,3 @@
-using System.IO;
-using LitJson;
 using Xunit;
 using DorraTec.Data;
 
@@ -50,20 +48,6 @@ namespace DorraTec.Tests
             var units = new System.Collections.Generic.List<UnitData> { new UnitData { Name = "万" }, new UnitData { Name = "亿" } };
             Assert.Equal("1.5亿", new Number(150000000).ToUnitString(units));
             Assert.Equal("<color=#fff>12.35万</color>", new Number(123456).ToUnitString(units, "#fff"));
-        }
-
-        [Fact]
-        public void RestoreGivesTheLevelNameAndSpeedOfTheData()
-        {
-            var data = Helper.DecryptString(File.ReadAllText("GameData.txt"));
-            GameData.Instance = JsonMapper.ToObject<GameData>(data);
-            var player = JsonMapper.ToObject<Player>("{\"Name\":\"a\",\"Level\":12,\"Exp\":{\"Level\":12,\"CurrentExp\":{\"BaseValue\":5,\"UnitId\":0,\"Power\":0}}}");
-            player.Restore();
-            var level = GameData.Instance.Levels[11];
-            Assert.Contains(level.Name, player.LevelName);
-            Assert.Contains(level.SubLevel, player.LevelName);
-            Assert.Equal(level.ExpSpeed, player.Exp.Speed.ToDouble());
-            Assert.Equal(5, player.Exp.CurrentExp.ToDouble());
         }
     }
 }

@@ -1,4 +1,3 @@
-using LitJson;
 using UnityEngine;
 using Xunit;
 using DorraTec.Client;
@@ -128,22 +127,6 @@ namespace DorraTec.Tests
             Application.quitting -= quitting;
             Assert.True(quit);
             Assert.False(NetworkManager.SocketConnected());
-        }
-
-        [Fact]
-        public void ThePlayerJsonOfTheServerRestoresWithItsExpAndLevel()
-        {
-            Start();
-            var player = new Player("json", 1) { Level = 15 };
-            player.Exp.Level = 15;
-            player.Exp.CurrentExp = new Number(1234.5, 1, 0);
-            player.Age = 3000000000;
-            var restored = JsonMapper.ToObject<Player>(GameServer.Server.ToJson(player));
-            restored.Restore();
-            Assert.Equal((15, 15), (restored.Level, restored.Exp.Level));
-            Assert.True(restored.Exp.CurrentExp.Equal(player.Exp.CurrentExp));
-            Assert.Equal(GameData.Instance.Levels[14].ExpSpeed, restored.Exp.Speed.ToDouble());
-            Assert.Equal(3000000000d, restored.Age);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace DorraTec.Client.Network
 
         /// <summary>
         /// Registers, for each message type, the model class used to decode it and the handler that
-        /// applies it. The two tables are keyed by the same DataType values and must be kept in
+        /// applies it. The two tables are keyed by the same ResponseType values and must be kept in
         /// step. Dictionary.Add throws on a duplicate key, so registering a type twice fails here.
         /// </summary>
         protected override void InitializeHandlersCore()
