@@ -256,7 +256,7 @@ namespace GameServer
                     break;
                 case RequestType.JiHuoDaoGuo:
                     var fruit = Player.DaoGuo.Items.Find(d => d.Id == request.Id.Value);
-                    if (!fruit.IsActive && Player.DaoGuo.Items.Count(d => d.IsActive) >= GameData.Instance.Locations[Player.GetLocation() - 1].ActiveDaoGuoCount)
+                    if (!fruit.IsActive && Player.DaoGuo.ActiveDaoGuoCount >= GameData.Instance.Locations[Player.GetLocation() - 1].ActiveDaoGuoCount)
                     {
                         Reply(ResponseType.JiHuoDaoGuoStatus, fruit.Id, 0, 2);
                         break;
