@@ -56,9 +56,9 @@ namespace DorraTec.Data
                     Rival = Helper.ReadString(br);
                     break;
                 case Types.Members:
-                    // An empty string splits into one empty entry, so Members is never empty after
-                    // this read.
-                    Members = new List<string>(Helper.ReadString(br).Split(';'));
+                    // Empty entries are dropped, so a battle written with no members reads back
+                    // with none.
+                    Members = new List<string>(Helper.ReadString(br).Split(';', StringSplitOptions.RemoveEmptyEntries));
                     break;
                 case Types.IsScuessful:
                     // Only the value 1 means success; any other number reads as a failure.

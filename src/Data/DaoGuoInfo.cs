@@ -55,6 +55,7 @@ namespace DorraTec.Data
             DaoGuoSummary = "暂无激活道果";
             ActiveDaoYuanType = -1;
             ActiveDaoGuoCount = 0;
+            DaoYuanBuff = 0;
             DaoGuoCount = Items.Count;
             int wuCount = 0;
             int zhiCount = 0;

@@ -6,13 +6,9 @@ namespace DorraTec.Data
 {
     public static class Extensions
     {
-        /// <summary>
-        /// The due time and period are both int.MaxValue ms, about 24.8 days. This is not
-        /// Timeout.Infinite.
-        /// </summary>
         public static void Stop(this Timer timer)
         {
-            timer.Change(int.MaxValue, int.MaxValue);
+            timer.Change(Timeout.Infinite, Timeout.Infinite);
         }
         /// <summary>
         /// The first tick comes after one full interval, not immediately.

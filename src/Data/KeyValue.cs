@@ -21,8 +21,8 @@ namespace DorraTec.Data
 
         public override string ToString()
         {
-            // Calls ToString on both Key and Value, so a null in either throws.
-            return string.Format("{0}, {1}", Key.ToString(), Value.ToString());
+            // A null Key or Value formats as an empty string.
+            return string.Format("{0}, {1}", Key, Value);
         }
     }
 }

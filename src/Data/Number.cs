@@ -37,12 +37,17 @@ namespace DorraTec.Data
         }
 
         /// <summary>
-        /// Normalizes the value into the invariant above. Any value below the smallest tier (Power
-        /// &lt; 0) collapses to zero, so tiny fractions are lost.
+        /// Normalizes the value into the invariant above. Zero, and any value below the smallest
+        /// tier (Power &lt; 0), becomes a plain zero, so tiny fractions are lost.
         /// </summary>
         private void Refresh()
         {
-            if (BaseValue == 0) return;
+            if (BaseValue == 0)
+            {
+                UnitId = 0;
+                Power = 0;
+                return;
+            }
             while (BaseValue >= 10000 || BaseValue <= -10000)
             {
                 BaseValue /= 10000;

@@ -290,13 +290,12 @@ namespace DorraTec.Data
       }
 
       /// <summary>
-      /// Format is "Type:value|Type:value". A string without any '|' applies nothing, so a single
-      /// reward needs a trailing '|'. Unknown type names or non-integer values make Enum.Parse or
-      /// int.Parse throw.
+      /// Format is "Type:value|Type:value"; a single reward needs no '|'. Unknown type names or
+      /// non-integer values make Enum.Parse or int.Parse throw.
       /// </summary>
       public void ApplyRewards(string rewards)
       {
-         if (rewards.Contains("|"))
+         if (rewards.Contains(":"))
          {
             var rewardArray = rewards.Split('|');
             for (var i = 0; i < rewardArray.Length; i++)
@@ -360,8 +359,8 @@ namespace DorraTec.Data
       /// </summary>
       public void RestoreExp()
       {
-         // Collects every feature's buffs, then adds DaoZhong, title and reincarnation multipliers
-         // before combining them into one exp speed.
+         // Collects every feature's buffs, then adds DaoZhong, title, reincarnation and custom
+         // title multipliers before combining them into one exp speed.
          var totalBuffs = new List<KVBuffTypeNumber>();
          totalBuffs.AddRange(DanYao.TotalBuffs);
          totalBuffs.AddRange(Equipment.TotalBuffs);
@@ -407,6 +406,8 @@ namespace DorraTec.Data
          ChengHao.Restore();
          totalBuffs.Add(new KVBuffTypeNumber(BuffType.Exp, new Number(ChengHao.Buff)));
          totalBuffs.Add(new KVBuffTypeNumber(BuffType.Exp, new Number(LunHui.Buff)));
+         RestoreDingZhiChengHao();
+         totalBuffs.Add(new KVBuffTypeNumber(BuffType.Exp, new Number(DingZhiChengHao.Buff)));
 
          BuffAndString buffAndString = Helper.GetBuffAndString(totalBuffs);
          KVBuffTypeNumber expKVBuffTypeNumber = buffAndString.BuffValues.Find(b => b.Key == BuffType.Exp);
@@ -433,11 +434,6 @@ namespace DorraTec.Data
          RestoreAge();
 
          RestoreDaoHang();
-
-         RestoreDingZhiChengHao();
-         // Added after the exp speed was already computed above, so it does not change
-         // Exp.SpeedBuff.
-         totalBuffs.Add(new KVBuffTypeNumber(BuffType.Exp, new Number(DingZhiChengHao.Buff)));
       }
 
       public void RestoreAge()
