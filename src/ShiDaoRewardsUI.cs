@@ -90,16 +90,15 @@ public class ShiDaoRewardsUI : global::DorraTec.Client.UI.BaseUI
     }
 
     /// <summary>
-    /// Parses Rewards as "Type:amount|Type:amount". A string without any '|' shows nothing, even
-    /// when it holds a single valid pair. For example, "Exp:0|DaoXin:-5" shows only the DaoXin
-    /// line, in red.
+    /// Parses Rewards as "Type:amount|Type:amount"; a single pair needs no '|'. For example,
+    /// "Exp:0|DaoXin:-5" shows only the DaoXin line, in red.
     /// </summary>
     private void DisplayRewards(BattleResponseModel rewards)
     {
         var sb = new System.Text.StringBuilder();
         // With an empty Rewards (the default, and the value when the field was never sent) this is
         // skipped and the message stays empty.
-        if (rewards.Rewards.Contains("|"))
+        if (rewards.Rewards.Contains(":"))
         {
             var sreward = rewards.Rewards.Split('|');
             foreach (var item in sreward)

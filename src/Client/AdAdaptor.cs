@@ -69,7 +69,7 @@ namespace DorraTec.Client
 					UIManager.ShowLoadingUI();
 					AdStatusType = AdStatusType.Loading;
 					timestamp = Utility.GetTimestamp();
-					Ad.ShowAd();
+					Ad.LoadAd();
 					break;
 				case AdStatusType.Ready:
 					UIManager.HideLoadingUI();

@@ -294,7 +294,7 @@ namespace DorraTec.Client
             // units are left as they are.
             if (count > Number.Zero && count.UnitId == 0 && count.Power == 0)
             {
-                count.BaseValue = (int)count.BaseValue + 1;
+                count.BaseValue = System.Math.Ceiling(count.BaseValue);
             }
             return count * (double)Player.ExpInterval;
         }

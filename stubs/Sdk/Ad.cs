@@ -1,6 +1,6 @@
-// Stand-in for the ad SDK: no ads are fetched or shown. ShowAd plays an ad at once through
-// OnCallback: with nothing loaded it loads one ("onAdLoaded"); with one loaded it plays it to
-// its end ("onStarted", "onRewarded", "onClosed").
+// Stand-in for the ad SDK: no ads are fetched or shown. LoadAd loads one at once ("onAdLoaded");
+// ShowAd plays a loaded ad to its end ("onStarted", "onRewarded", "onClosed") and does nothing
+// when none is loaded.
 using System;
 
 public static class Ad
@@ -9,12 +9,16 @@ public static class Ad
 
     public static event Action<string> OnCallback;
 
+    public static void LoadAd()
+    {
+        loaded = true;
+        OnCallback?.Invoke("onAdLoaded");
+    }
+
     public static void ShowAd()
     {
         if (!loaded)
         {
-            loaded = true;
-            OnCallback?.Invoke("onAdLoaded");
             return;
         }
         loaded = false;

@@ -112,8 +112,10 @@ namespace DorraTec.Tests
             Click(Fruit + "/PanelJihuoDaoGuo/ButtonUse");
             WaitFor(() => Text(Fruit + "/PanelJihuoDaoGuo/ButtonUse/Text") == "已激活");
             Assert.Null(Host.Screen.Find(Fruit + "/PanelDaoGuo/ButtonSell"));
+            var cost = Text(Fruit + "/PanelDaoGuo/TextCost");
             Click(Fruit + "/PanelTwoTextAndButton/ButtonAction");
             WaitFor(() => Text(Fruit + "/PanelTwoTextAndButton/TextCount") == "2/5");
+            Assert.NotEqual(cost, Text(Fruit + "/PanelDaoGuo/TextCost"));
             WaitFor(() => Global.Player.DunWuDian == 0);
             Click(Fruit + "/PanelJihuoDaoGuo/ButtonUse");
             WaitFor(() => Text(Fruit + "/PanelJihuoDaoGuo/ButtonUse/Text") == "激活");

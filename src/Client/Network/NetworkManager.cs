@@ -104,11 +104,16 @@ namespace DorraTec.Client.Network
                     {
                         PlayerManager.Authenticate(Game.Username, Game.Password);
                     }
+                    else
+                    {
+                        UIManager.HideLoadingUI();
+                    }
                 }
                 catch (Exception arg)
                 {
                     LogManager.Log(string.Format("relogin {0}", arg.Message));
                     Connecting = false;
+                    UIManager.HideLoadingUI();
                 }
             }
         }

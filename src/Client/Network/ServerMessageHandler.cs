@@ -1011,13 +1011,13 @@ namespace DorraTec.Client.Network
             Player player = (Player)obj;
             CommonResponseModel model = (CommonResponseModel)dataModel;
             // An Id of zero is ignored. A title is added only if no stored entry already has this
-            // Id in slot 0.
+            // Id in slot 1.
             if (model.Id.Value != 0)
             {
                 int[] arr = null;
                 foreach (int[] aa in player.ChengHao.ChengHaos)
                 {
-                    if (aa[0] == model.Id.Value)
+                    if (aa[1] == model.Id.Value)
                     {
                         arr = aa;
                         break;
@@ -1026,9 +1026,8 @@ namespace DorraTec.Client.Network
                 if (arr == null)
                 {
 
-                    // The new entry is stored as [ValueInt32, Id], putting Id in slot 1, while the
-                    // duplicate check above reads slot 0. Any change to this layout must keep both
-                    // sides consistent.
+                    // The new entry is stored as [ValueInt32, Id], putting Id in slot 1, where the
+                    // duplicate check above reads it.
                     player.ChengHao.ChengHaos.Add(new int[] { model.ValueInt32.Value, model.Id.Value });
                     player.RestoreExp();
                     // The title must exist in the game data, since cdata is used without a null

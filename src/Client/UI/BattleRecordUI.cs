@@ -205,8 +205,8 @@ namespace DorraTec.Client.UI
 				MessageManager.AddMessage("战斗尚未结束，不能逃离战斗，请继续战斗");
 				return;
 			}
-			// A skip before the countdown ends opens the rewards directly.
-			if (playingTime >= 20 && playingRemainingTime > 0) {
+			// A skip before the last record has played opens the rewards directly.
+			if (playingTime >= 20 && playingRemainingTime > 0 && logPointer < BattleResponseModel.Records.Count) {
 				DisplayBattleResult();
 			}
 			UIManager.HideIUI(this);

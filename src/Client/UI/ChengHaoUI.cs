@@ -29,10 +29,9 @@ namespace DorraTec.Client.UI
 
 		protected override void UpdateCore()
 		{
-			// The title buff is a multiplier, so 1.25 becomes 25; the custom title buff only has 1
-			// removed and is not scaled by 100.
+			// Both title buffs are multipliers, so 1.25 becomes 25.
 			var charBuff = (player.ChengHao.Buff - 1) * 100;
-			var dingzhibuff = player.DingZhiChengHao.Buff - 1;
+			var dingzhibuff = (player.DingZhiChengHao.Buff - 1) * 100;
 			var totalBuff = charBuff + dingzhibuff;
 			buffText.text = new Number(totalBuff).ToUnitString(GameData.Instance.Units, Colors.Green, "%");
 			NeedUpdate = false;

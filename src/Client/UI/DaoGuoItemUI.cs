@@ -132,8 +132,8 @@ namespace DorraTec.Client.UI
         }
 
         /// <summary>
-        /// This message reaches every fruit row, and the sell text is rebuilt on each row whatever
-        /// fruit was upgraded.
+        /// This message reaches every fruit row, and the sell and cost texts are rebuilt on each
+        /// row whatever fruit was upgraded.
         /// </summary>
         private void UpgradeDaoGuoCallback(object obj)
         {
@@ -145,7 +145,8 @@ namespace DorraTec.Client.UI
                     "吞噬该道果获得 顿悟点 ",
                     (daoGuoData.UpgradeDunWuConsume * daoGuo.Level / 2).ToString().GetColoredText(Colors.Green));
 
-            SetToUpdate();
+            // Rebuilds the level-dependent cost text and asks for a redraw.
+            UpgradePlayerCallback(obj);
         }
 
         private void JiHuoDaoGuoButtonClick()

@@ -98,10 +98,9 @@ namespace DorraTec.Client.UI
                 if (Global.Player.IsTestGroup) totalMiliSeconds /= 3600;
                 var currentMiliSeconds = (int)(Utility.GetTimestamp() - Global.Player.DaoXin.LearnTask.StartTime);
                 wuDaoProgressBar.Initialize(currentMiliSeconds, totalMiliSeconds, false);
-                // The finished handler is added only when none is attached, so repeated updates do
-                // not stack duplicate callbacks.
-                if (wuDaoProgressBar.OnFinished == null)
-                    wuDaoProgressBar.OnFinished += WuDaoFinished;
+                // The finished handler is set, not added, so repeated updates do not stack
+                // callbacks and a handler left by another task is replaced.
+                wuDaoProgressBar.OnFinished = WuDaoFinished;
             }
             else if (Global.Player.DaoXin.RongHeTask != null)
             {
@@ -114,8 +113,7 @@ namespace DorraTec.Client.UI
                 if (Global.Player.IsTestGroup) totalMiliSeconds /= 3600;
                 var currentMiliSeconds = (int)(Utility.GetTimestamp() - Global.Player.DaoXin.RongHeTask.StartTime);
                 wuDaoProgressBar.Initialize(currentMiliSeconds, totalMiliSeconds, false);
-                if (wuDaoProgressBar.OnFinished == null)
-                    wuDaoProgressBar.OnFinished += RongHeFinished;
+                wuDaoProgressBar.OnFinished = RongHeFinished;
             }
             else
             {

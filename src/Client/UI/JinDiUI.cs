@@ -255,6 +255,7 @@ namespace DorraTec.Client.UI
             else
             {
                 this.shouHuText.text = this.originalButtonValue;
+                this.RemoveRepeat("updateButton");
             }
         }
 

@@ -78,7 +78,7 @@ namespace DorraTec.Client.UI
                     // After a successful register the entered account moves to the login tab so
                     // the user can log in at once.
                     loginTabToggle.isOn = true;
-                    loginUserNameText.text = userNameText.text;
+                    loginUserNameText.text = userNameText.text.Trim();
                     loginPasswordText.text = passwordText.text;
                     userNameText.text = "";
                     passwordText.text = "";
@@ -148,11 +148,12 @@ namespace DorraTec.Client.UI
                     {
                         NetworkManager.InitializeSocket();
                     }
-                    PlayerManager.Authenticate(userName, password);
                     // Removing before adding keeps exactly one "Login" listener when the button is
-                    // pressed more than once.
+                    // pressed more than once; it is added before the request so the reply cannot
+                    // come first.
                     MessageCenter.RemoveMsgListener("Login", LoginCallback);
                     MessageCenter.AddMsgListener("Login", LoginCallback);
+                    PlayerManager.Authenticate(userName, password);
 
                 }
                 catch (Exception e)

@@ -129,6 +129,9 @@ namespace DorraTec.Client.UI
             MessageCenter.RemoveMsgListener("SWEEPFUDISTATUS", StartFudiStatus);
             MessageCenter.RemoveMsgListener("DAOHANGWUDAOSTATUS", StartDaoHangStatus);
             MessageCenter.RemoveMsgListener("ShouHuJinDiStatusChanged", StartShouHuJinDiStatus);
+            fudiCheckTimer?.Dispose();
+            daoHangCheckTimer?.Dispose();
+            shengWangCheckTimer?.Dispose();
         }
         
         protected override void UpdateCore()

@@ -147,7 +147,6 @@ namespace DorraTec.Client.UI
         {
             double cultrueTime = GameData.Instance.CommonConfig.MiJingMaxHours * 3600.0 / GameData.Instance.CommonConfig.YearScale;
             int startSecond = Global.Player.MiJingTask.TotalTimes / 1000;
-            int culturedSeconds = startSecond / GameData.Instance.CommonConfig.YearScale;
             long currentCultureSecond = (Utility.GetTimestamp() - this.Get<long>("startTime")) / 1000;
             double totalSeconds = startSecond + currentCultureSecond + 0.00;
             // Clamp at the maximum and stop ticking; the server owns the real end.
@@ -156,6 +155,7 @@ namespace DorraTec.Client.UI
                 totalSeconds = GameData.Instance.CommonConfig.MiJingMaxHours * 3600.0;
                 this.RemoveRepeat("updateYears");
             }
+            int culturedSeconds = (int)totalSeconds / GameData.Instance.CommonConfig.YearScale;
 
             this.timeText.text =
                 string.Format("{0}/{1} ({2})", culturedSeconds, cultrueTime, Global.GetTimeFormat(new Number(totalSeconds))

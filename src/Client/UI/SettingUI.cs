@@ -58,11 +58,11 @@ namespace DorraTec.Client.UI
             changeDaoHaoButton = GetChildComponent<Button>("ButtonUpdateUserName");
             changeDaoHaoButton.onClick.AddListener(ChangeDaoHaoButtonClick);
 
-            // With no saved settings, zoom is stored as "100" so that later int.Parse calls find
-            // the key.
+            // With no saved zoom, zoom is stored as "100" so that later int.Parse calls find the
+            // key.
             var values = Game.GetPlayerConfigItem(Global.Settings);
 
-            if (values == null)
+            if (values == null || !values.ContainsKey(uiZoom))
             {
                 Game.UpdatePlayerConfig(Global.Settings, uiZoom, "100");
             }
@@ -165,8 +165,7 @@ namespace DorraTec.Client.UI
         private void MinusButtonClick()
         {
             var values = Game.GetPlayerConfigItem(Global.Settings);
-            // Assumes the key exists and holds an integer; StartCore only seeds it when no
-            // settings exist at all.
+            // Assumes the key holds an integer; StartCore seeds it when it is missing.
             var value = int.Parse(values[uiZoom]);
 
             if (value > minZoomValue)
@@ -225,11 +224,12 @@ namespace DorraTec.Client.UI
                             NetworkManager.InitializeSocket();
                         }
 
-                        PlayerManager.ResetPassword(Game.Username, oldPasswordText.text, newPasswordText.text);
                         // The listener is removed before being added so repeated clicks never
-                        // register it twice; the callback removes itself after one reply.
+                        // register it twice, and added before the request so the reply cannot
+                        // come first; the callback removes itself after one reply.
                         MessageCenter.RemoveMsgListener("ResetPassword", ResetPasswordCallback);
                         MessageCenter.AddMsgListener("ResetPassword", ResetPasswordCallback);
+                        PlayerManager.ResetPassword(Game.Username, oldPasswordText.text, newPasswordText.text);
                     }
                     catch
                     {
@@ -284,11 +284,11 @@ namespace DorraTec.Client.UI
                             NetworkManager.InitializeSocket();
                         }
 
-                        PlayerManager.ChangeUsername(Game.Username, changeDaoHaoText.text);
                         // The same remove-then-add pattern keeps a single ChangeUsername listener
-                        // per request.
+                        // per request, added before the request is sent.
                         MessageCenter.RemoveMsgListener("ChangeUsername", ChangeDaoHaoCallback);
                         MessageCenter.AddMsgListener("ChangeUsername", ChangeDaoHaoCallback);
+                        PlayerManager.ChangeUsername(Game.Username, changeDaoHaoText.text);
                     }
                     catch
                     {

@@ -115,6 +115,11 @@ namespace DorraTec.Client.UI
             });
         }
 
+        protected override void DestroyCore()
+        {
+            MessageCenter.RemoveMsgListener("LunHui", LunHuiCallback);
+        }
+
         private void LunHuiCallback(object obj)
         {
             UIManager.HideLoadingUI();

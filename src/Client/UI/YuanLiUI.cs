@@ -87,6 +87,7 @@ namespace DorraTec.Client.UI
 			if (player.YuanLi.Total >= 1) {
 				dingZhiChengHaoValue = player.GetDingZhiChengHao(true);
 			}
+			jiHuoButton.gameObject.SetActive(!string.IsNullOrEmpty(player.DingZhiChengHao.ChengHao));
 			NeedUpdate = true;
 		}
 
