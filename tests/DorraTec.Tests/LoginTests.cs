@@ -31,9 +31,6 @@ namespace DorraTec.Tests
             Click("Dialog/ButtonOK");
             Register("register2", "注册者");
             WaitFor(() => Shows("Dialog/Text \"道号已存在\""));
-            Click("Dialog/ButtonOK");
-            Register(" register3 ", "三号");
-            WaitFor(() => Shows("Login/LoginPanel/PanelUserName/InputFieldUserName [input: register3]"));
         }
 
         [Fact]

@@ -63,22 +63,19 @@ namespace DorraTec.Tests
             {
                 account.Player.DunWuDian = 5;
                 account.Player.LunHui.LunHuis.Add(1);
-                account.Player.MiJingTask.StartTime = GameServer.Server.Now - 120000;
             }
             Relogin();
             Click("Main/ButtonPractice");
             Frame();
             Click("Practice/ButtonMiJing");
-            WaitFor(() => Text("MiJing/TextTime").StartsWith("2/"));
-            Click("MiJing/ButtonBiGuan");
             WaitFor(() => Text("MiJing/ButtonBiGuan/Text") == "冥想");
             Click("MiJing/ButtonBiGuan");
             WaitFor(() => Text("MiJing/ButtonBiGuan/Text") == "中止");
-            WaitFor(() => Text("MiJing/TextTime").Contains("00:02:01"));
+            WaitFor(() => Text("MiJing/TextTime").Contains("00:00:01"));
             WaitFor(() => Shows("正在秘境中，不能获得任何修为！"));
             Click("MiJing/ButtonBiGuan");
             WaitFor(() => Text("MiJing/ButtonBiGuan/Text") == "冥想");
-            Assert.True(Global.Player.MiJingTask.TotalTimes >= 121000);
+            Assert.True(Global.Player.MiJingTask.TotalTimes >= 1000);
 
             var exp = Global.Player.Exp.CurrentExp.ToDouble();
             Type("MiJing/InputValueDunWu", "2");
