@@ -68,10 +68,7 @@ namespace DorraTec.Client.UI
             }
             else
             {
-                if (values.ContainsKey(uiZoom))
-                {
-                    valueText.text = values[uiZoom] + "%";
-                }
+                valueText.text = values[uiZoom] + "%";
             }
 
             // The label shows renames used out of renames available, one per reincarnation.
