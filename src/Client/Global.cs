@@ -90,22 +90,22 @@ namespace DorraTec.Client
         {
             FeatureParametersGroup = new Dictionary<FeatureType, FeatureParameters>
             {
-                { FeatureType.LianDan, new FeatureParameters { ActionCallbackType = "LianDan", ActionType = 9, BuffFeatureData = GameData.Instance.DanYaos, LevelData = new List<BaseData>()} },
-                { FeatureType.LianQi, new FeatureParameters { ActionCallbackType = "LianQi", ActionType = 10, BuffFeatureData = GameData.Instance.Equipments, LevelData = GameData.Instance.EquipmentLevels} },
-                { FeatureType.ZiZhi, new FeatureParameters { ActionCallbackType = "ZiZhi", ActionType = 11, BuffFeatureData = GameData.Instance.ZiZhis, LevelData = GameData.Instance.ZiZhiLevels} },
-                { FeatureType.Body, new FeatureParameters { ActionCallbackType = "Body", ActionType = 12, BuffFeatureData = GameData.Instance.Bodies, LevelData = GameData.Instance.BodyLevels} },
-                { FeatureType.Soul, new FeatureParameters { ActionCallbackType = "Soul", ActionType = 13, BuffFeatureData = GameData.Instance.Souls, LevelData = GameData.Instance.SoulLevels} },
-                { FeatureType.GongFa, new FeatureParameters { ActionCallbackType = "GongFa", ActionType = 14, BuffFeatureData = GameData.Instance.GongFas, LevelData = GameData.Instance.GongFaLevels} },
-                { FeatureType.BenMing, new FeatureParameters { ActionCallbackType = "BenMing", ActionType = 15, BuffFeatureData = GameData.Instance.BenMings, LevelData = GameData.Instance.BenMingLevels} },
-                { FeatureType.ZhenFa, new FeatureParameters { ActionCallbackType = "ZhenFa", ActionType = 16, BuffFeatureData = GameData.Instance.ZhenFas, LevelData = new List<BaseData>()} },
-                { FeatureType.FuZhou, new FeatureParameters { ActionCallbackType = "FuZhou", ActionType = 17, BuffFeatureData = GameData.Instance.FuZhous, LevelData = new List<BaseData>()} },
-                { FeatureType.KuiLei, new FeatureParameters { ActionCallbackType = "KuiLei", ActionType = 18, BuffFeatureData = GameData.Instance.KuiLeis, LevelData = GameData.Instance.KuiLeiLevels} },
-                { FeatureType.ChongWu, new FeatureParameters { ActionCallbackType = "ChongWu", ActionType = 19, BuffFeatureData = GameData.Instance.ChongWus, LevelData = GameData.Instance.ChongWuLevels} },
-                { FeatureType.LiLian, new FeatureParameters { ActionCallbackType = "LiLian", ActionType = 20, BuffFeatureData = GameData.Instance.LiLians, LevelData = GameData.Instance.LiLianLevels} },
-                { FeatureType.ZongMen, new FeatureParameters { ActionCallbackType = "ZongMen", ActionType = 21, BuffFeatureData = GameData.Instance.ZongMens, LevelData = GameData.Instance.ZongMenLevels} },
-                { FeatureType.DaoTu, new FeatureParameters { ActionCallbackType = "DaoTu", ActionType = 22, BuffFeatureData = GameData.Instance.DaoTus, LevelData = new List<BaseData>()} },
-                { FeatureType.DaoLv, new FeatureParameters { ActionCallbackType = "DaoLv", ActionType = 23, BuffFeatureData = GameData.Instance.DaoLvs, LevelData = new List<BaseData>()} },
-                { FeatureType.ZhuanSheng, new FeatureParameters { ActionCallbackType = "ZhuanSheng", ActionType = 24, BuffFeatureData = GameData.Instance.ZhuanShengs, LevelData = GameData.Instance.ZhuanShengLevels} },
+                { FeatureType.LianDan, new FeatureParameters { ActionCallbackType = "LianDan", ActionType = RequestType.LianDan, BuffFeatureData = GameData.Instance.DanYaos, LevelData = new List<BaseData>()} },
+                { FeatureType.LianQi, new FeatureParameters { ActionCallbackType = "LianQi", ActionType = RequestType.LianQi, BuffFeatureData = GameData.Instance.Equipments, LevelData = GameData.Instance.EquipmentLevels} },
+                { FeatureType.ZiZhi, new FeatureParameters { ActionCallbackType = "ZiZhi", ActionType = RequestType.ZiZhi, BuffFeatureData = GameData.Instance.ZiZhis, LevelData = GameData.Instance.ZiZhiLevels} },
+                { FeatureType.Body, new FeatureParameters { ActionCallbackType = "Body", ActionType = RequestType.Body, BuffFeatureData = GameData.Instance.Bodies, LevelData = GameData.Instance.BodyLevels} },
+                { FeatureType.Soul, new FeatureParameters { ActionCallbackType = "Soul", ActionType = RequestType.Soul, BuffFeatureData = GameData.Instance.Souls, LevelData = GameData.Instance.SoulLevels} },
+                { FeatureType.GongFa, new FeatureParameters { ActionCallbackType = "GongFa", ActionType = RequestType.GongFa, BuffFeatureData = GameData.Instance.GongFas, LevelData = GameData.Instance.GongFaLevels} },
+                { FeatureType.BenMing, new FeatureParameters { ActionCallbackType = "BenMing", ActionType = RequestType.BenMing, BuffFeatureData = GameData.Instance.BenMings, LevelData = GameData.Instance.BenMingLevels} },
+                { FeatureType.ZhenFa, new FeatureParameters { ActionCallbackType = "ZhenFa", ActionType = RequestType.ZhenFa, BuffFeatureData = GameData.Instance.ZhenFas, LevelData = new List<BaseData>()} },
+                { FeatureType.FuZhou, new FeatureParameters { ActionCallbackType = "FuZhou", ActionType = RequestType.FuZhou, BuffFeatureData = GameData.Instance.FuZhous, LevelData = new List<BaseData>()} },
+                { FeatureType.KuiLei, new FeatureParameters { ActionCallbackType = "KuiLei", ActionType = RequestType.KuiLei, BuffFeatureData = GameData.Instance.KuiLeis, LevelData = GameData.Instance.KuiLeiLevels} },
+                { FeatureType.ChongWu, new FeatureParameters { ActionCallbackType = "ChongWu", ActionType = RequestType.ChongWu, BuffFeatureData = GameData.Instance.ChongWus, LevelData = GameData.Instance.ChongWuLevels} },
+                { FeatureType.LiLian, new FeatureParameters { ActionCallbackType = "LiLian", ActionType = RequestType.LiLian, BuffFeatureData = GameData.Instance.LiLians, LevelData = GameData.Instance.LiLianLevels} },
+                { FeatureType.ZongMen, new FeatureParameters { ActionCallbackType = "ZongMen", ActionType = RequestType.ZongMen, BuffFeatureData = GameData.Instance.ZongMens, LevelData = GameData.Instance.ZongMenLevels} },
+                { FeatureType.DaoTu, new FeatureParameters { ActionCallbackType = "DaoTu", ActionType = RequestType.DaoTu, BuffFeatureData = GameData.Instance.DaoTus, LevelData = new List<BaseData>()} },
+                { FeatureType.DaoLv, new FeatureParameters { ActionCallbackType = "DaoLv", ActionType = RequestType.DaoLv, BuffFeatureData = GameData.Instance.DaoLvs, LevelData = new List<BaseData>()} },
+                { FeatureType.ZhuanSheng, new FeatureParameters { ActionCallbackType = "ZhuanSheng", ActionType = RequestType.ZhuanSheng, BuffFeatureData = GameData.Instance.ZhuanShengs, LevelData = GameData.Instance.ZhuanShengLevels} },
             };
         }
 

@@ -12,19 +12,19 @@ namespace DorraTec.Client.Managers
     {
         public static void Upgrade()
         {
-            CommonRequestModel data = new CommonRequestModel(4);
+            CommonRequestModel data = new CommonRequestModel(RequestType.UpgradePlayer);
             NetworkManager.Send(data);
         }
 
         public static void RequestAd()
         {
-            CommonRequestModel data = new CommonRequestModel(7);
+            CommonRequestModel data = new CommonRequestModel(RequestType.ViewAd);
             NetworkManager.Send(data);
         }
 
         public static void GetXianYuan()
         {
-            CommonRequestModel data = new CommonRequestModel(8);
+            CommonRequestModel data = new CommonRequestModel(RequestType.GetXianYuan);
             NetworkManager.Send(data);
         }
 
@@ -33,14 +33,14 @@ namespace DorraTec.Client.Managers
         /// </summary>
         public static void MultiplyExp(int count)
         {
-            CommonRequestModel data = new CommonRequestModel(26);
+            CommonRequestModel data = new CommonRequestModel(RequestType.MultiplyExp);
             data.Id = count;
             NetworkManager.Send(data);
         }
 
         public static void AddExp(int count)
         {
-            CommonRequestModel data = new CommonRequestModel(27);
+            CommonRequestModel data = new CommonRequestModel(RequestType.AddExp);
             data.Id = count;
             NetworkManager.Send(data);
         }
@@ -50,7 +50,7 @@ namespace DorraTec.Client.Managers
         /// </summary>
         public static void AddLevel(int level, int power)
         {
-            CommonRequestModel data = new CommonRequestModel(52);
+            CommonRequestModel data = new CommonRequestModel(RequestType.AddLevel);
             data.Id = level;
             data.Count = power;
             NetworkManager.Send(data);
@@ -61,46 +61,46 @@ namespace DorraTec.Client.Managers
         /// </summary>
         public static void AutoPractice(int count)
         {
-            CommonRequestModel data = new CommonRequestModel(53);
+            CommonRequestModel data = new CommonRequestModel(RequestType.AutoPractice);
             data.Id = count;
             NetworkManager.Send(data);
         }
 
         public static void RequestDaoXinStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(29);
+            CommonRequestModel data = new CommonRequestModel(RequestType.UpdateWuDao);
             NetworkManager.Send(data);
         }
 
         public static void WuDao(int id)
         {
-            CommonRequestModel data = new CommonRequestModel(28);
+            CommonRequestModel data = new CommonRequestModel(RequestType.WuDao);
             data.Id = id;
             NetworkManager.Send(data);
         }
 
         public static void ExploreFuDi(int id)
         {
-            CommonRequestModel data = new CommonRequestModel(30);
+            CommonRequestModel data = new CommonRequestModel(RequestType.ExploreFuDi);
             data.Id = id;
             NetworkManager.Send(data);
         }
 
         public static void RequestExploreStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(31);
+            CommonRequestModel data = new CommonRequestModel(RequestType.FudiStatus);
             NetworkManager.Send(data);
         }
 
         public static void BiShi()
         {
-            CommonRequestModel data = new CommonRequestModel(51);
+            CommonRequestModel data = new CommonRequestModel(RequestType.BiShi);
             NetworkManager.Send(data);
         }
 
         public static void TiaoZhanZuZhang()
         {
-            CommonRequestModel data = new CommonRequestModel(63);
+            CommonRequestModel data = new CommonRequestModel(RequestType.TiaoZhanZuZhang);
             NetworkManager.Send(data);
         }
 
@@ -119,7 +119,7 @@ namespace DorraTec.Client.Managers
         /// </summary>
         public static void SweepFudi(int id, int count)
         {
-            CommonRequestModel data = new CommonRequestModel(32);
+            CommonRequestModel data = new CommonRequestModel(RequestType.SweepFudi);
             data.Id = id;
             data.Count = count;
             NetworkManager.Send(data);
@@ -127,13 +127,13 @@ namespace DorraTec.Client.Managers
 
         public static void CheckFudiSweepStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(33);
+            CommonRequestModel data = new CommonRequestModel(RequestType.SweepFudiStatus);
             NetworkManager.Send(data);
         }
 
         public static void RetreiveGifts()
         {
-            CommonRequestModel data = new CommonRequestModel(34);
+            CommonRequestModel data = new CommonRequestModel(RequestType.RetreiveGift);
             NetworkManager.Send(data);
         }
 
@@ -150,31 +150,31 @@ namespace DorraTec.Client.Managers
 
         public static void PoJie()
         {
-            CommonRequestModel data = new CommonRequestModel(36);
+            CommonRequestModel data = new CommonRequestModel(RequestType.PoJie);
             NetworkManager.Send(data);
         }
 
         public static void PoJieStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(37);
+            CommonRequestModel data = new CommonRequestModel(RequestType.PoJieStatus);
             NetworkManager.Send(data);
         }
 
         public static void DaoZhongStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(38);
+            CommonRequestModel data = new CommonRequestModel(RequestType.DaoZhongStatus);
             NetworkManager.Send(data);
         }
 
         public static void GetDaoZhong()
         {
-            CommonRequestModel data = new CommonRequestModel(39);
+            CommonRequestModel data = new CommonRequestModel(RequestType.GetDaoZhong);
             NetworkManager.Send(data);
         }
 
         public static void GetMiJingStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(42);
+            CommonRequestModel data = new CommonRequestModel(RequestType.GetMiJingStatus);
             NetworkManager.Send(data);
         }
 
@@ -183,7 +183,7 @@ namespace DorraTec.Client.Managers
         /// </summary>
         public static void ActiveChengHao(int id, int location)
         {
-            CommonRequestModel data = new CommonRequestModel(44);
+            CommonRequestModel data = new CommonRequestModel(RequestType.ActiveChengHao);
             data.Id = id;
             data.Count = location;
             NetworkManager.Send(data);
@@ -191,14 +191,14 @@ namespace DorraTec.Client.Managers
 
         public static void LocationPopulations(int id)
         {
-            CommonRequestModel data = new CommonRequestModel(45);
+            CommonRequestModel data = new CommonRequestModel(RequestType.LocationPopulations);
             data.Id = id;
             NetworkManager.Send(data);
         }
 
         public static void DaoHangWuDao(int id, int count)
         {
-            CommonRequestModel data = new CommonRequestModel(46);
+            CommonRequestModel data = new CommonRequestModel(RequestType.DaoHangWuDao);
             data.Id = id;
             data.Count = count;
             NetworkManager.Send(data);
@@ -209,45 +209,45 @@ namespace DorraTec.Client.Managers
         /// </summary>
         public static void RequestRongHeTianDaoStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(62);
+            CommonRequestModel data = new CommonRequestModel(RequestType.UpdateRongHeTianDao);
             NetworkManager.Send(data);
         }
 
         public static void CheckDaoHangWuDaoStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(47);
+            CommonRequestModel data = new CommonRequestModel(RequestType.DaoHangWuDaoStatus);
             NetworkManager.Send(data);
         }
 
         public static void LunHui(int lunHuiId)
         {
-            CommonRequestModel data = new CommonRequestModel(50);
+            CommonRequestModel data = new CommonRequestModel(RequestType.LunHui);
             data.Id = lunHuiId;
             NetworkManager.Send(data);
         }
 
         public static void CheckLocationZhongZuStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(54);
+            CommonRequestModel data = new CommonRequestModel(RequestType.LocationZhongZuStatus);
             NetworkManager.Send(data);
         }
 
         public static void ChangeZhongZu(int zhongZuId)
         {
-            CommonRequestModel data = new CommonRequestModel(55);
+            CommonRequestModel data = new CommonRequestModel(RequestType.ChangeZhongZu);
             data.Id = zhongZuId;
             NetworkManager.Send(data);
         }
 
         public static void RequestDaoGuoStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(56);
+            CommonRequestModel data = new CommonRequestModel(RequestType.DaoGuoStatus);
             NetworkManager.Send(data);
         }
 
         public static void RongHeTianDao(int id)
         {
-            CommonRequestModel data = new CommonRequestModel(57);
+            CommonRequestModel data = new CommonRequestModel(RequestType.RongHeTianDao);
             data.Id = id;
             NetworkManager.Send(data);
         }
@@ -257,41 +257,41 @@ namespace DorraTec.Client.Managers
         /// </summary>
         public static void JiHuoDaoGuo(int type)
         {
-            CommonRequestModel data = new CommonRequestModel(58);
+            CommonRequestModel data = new CommonRequestModel(RequestType.JiHuoDaoGuo);
             data.Id = type;
             NetworkManager.Send(data);
         }
 
         public static void SellDaoGuo(int type)
         {
-            CommonRequestModel data = new CommonRequestModel(59);
+            CommonRequestModel data = new CommonRequestModel(RequestType.SellDaoGuo);
             data.Id = type;
             NetworkManager.Send(data);
         }
 
         public static void UpgradeDaoGuo(int type)
         {
-            CommonRequestModel data = new CommonRequestModel(60);
+            CommonRequestModel data = new CommonRequestModel(RequestType.UpgradeDaoGuo);
             data.Id = type;
             NetworkManager.Send(data);
         }
 
         public static void ShouHuJinDi(int zhongZuId)
         {
-            CommonRequestModel data = new CommonRequestModel(64);
+            CommonRequestModel data = new CommonRequestModel(RequestType.ShouHuJinDi);
             data.Id = zhongZuId;
             NetworkManager.Send(data);
         }
 
         public static void CheckShouHuJinDiStatus()
         {
-            CommonRequestModel data = new CommonRequestModel(65);
+            CommonRequestModel data = new CommonRequestModel(RequestType.GetShouHuJinDiStatus);
             NetworkManager.Send(data);
         }
 
         public static void TiaoZhanJinDi(int id)
         {
-            CommonRequestModel data = new CommonRequestModel(66);
+            CommonRequestModel data = new CommonRequestModel(RequestType.TiaoZhanJinDi);
             data.Id = id;
             NetworkManager.Send(data);
         }
@@ -308,21 +308,21 @@ namespace DorraTec.Client.Managers
 
         public static void JiHuoDingZhiChengHao(int value)
         {
-            CommonRequestModel data = new CommonRequestModel(68);
+            CommonRequestModel data = new CommonRequestModel(RequestType.ActiveDingZhiChengHao);
             data.Id = value;
             NetworkManager.Send(data);
         }
 
         public static void ActiveTianFu(int id)
         {
-            CommonRequestModel data = new CommonRequestModel(69);
+            CommonRequestModel data = new CommonRequestModel(RequestType.ActiveTianFu);
             data.Id = id;
             NetworkManager.Send(data);
         }
 
         public static void UpgradeTianFu(int id)
         {
-            CommonRequestModel data = new CommonRequestModel(70);
+            CommonRequestModel data = new CommonRequestModel(RequestType.UpgradeTianFu);
             data.Id = id;
             NetworkManager.Send(data);
         }

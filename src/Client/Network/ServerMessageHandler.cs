@@ -349,9 +349,9 @@ namespace DorraTec.Client.Network
         {
             Player player = (Player)obj;
             CommonResponseModel model = (CommonResponseModel)dataModel;
-            // Id carries the RegisterResult code; a code of 1 is counted for analytics. The raw
+            // Id carries the RegisterResult code; Succeeded is counted for analytics. The raw
             // code is then cast and broadcast for every outcome.
-            if (model.Id.Value == 1)
+            if ((RegisterResult)model.Id.Value == RegisterResult.Succeeded)
             {
                 AnalysisAdaptor.AddEvent(AnalysisType.Register);
             }
@@ -1113,9 +1113,9 @@ namespace DorraTec.Client.Network
         protected void ResetPasswordStatus(object obj, DataModel dataModel)
         {
             CommonResponseModel model = (CommonResponseModel)dataModel;
-            // For these status replies a code of 2 is the one counted for analytics. Every code is
-            // still broadcast after being cast to its result enum.
-            if (model.Id.Value == 2)
+            // For these status replies only success is counted for analytics. Every code is still
+            // broadcast after being cast to its result enum.
+            if ((ResetPasswordResult)model.Id.Value == ResetPasswordResult.Succeeded)
             {
                 AnalysisAdaptor.AddEvent(AnalysisType.ResetPassword);
             }
@@ -1125,7 +1125,7 @@ namespace DorraTec.Client.Network
         protected void ChangeUsernameStatus(object obj, DataModel dataModel)
         {
             CommonResponseModel model = (CommonResponseModel)dataModel;
-            if (model.Id.Value == 2)
+            if ((ChangeDaoHaoResult)model.Id.Value == ChangeDaoHaoResult.Successded)
             {
                 AnalysisAdaptor.AddEvent(AnalysisType.ChangeDaoHao);
             }
@@ -1135,7 +1135,7 @@ namespace DorraTec.Client.Network
         protected void LunHuiStatus(object obj, DataModel dataModel)
         {
             CommonResponseModel model = (CommonResponseModel)dataModel;
-            if(model.Id.Value == 2)
+            if((LunHuiResult)model.Id.Value == LunHuiResult.Successded)
             {
                 AnalysisAdaptor.AddEvent(AnalysisType.LunHui);
             }

@@ -223,14 +223,14 @@ namespace DorraTec.Client.UI
         {
             if (Global.Player.MiJingTask.StartTime != 0)
             {
-                // 41 stops a running meditation and 40 starts one; the server answers through
-                // MIJINGSTATUSCHANGED.
-                CommonRequestModel model = new CommonRequestModel(41);
+                // StopMiJing stops a running meditation and StartMiJing starts one; the server
+                // answers through MIJINGSTATUSCHANGED.
+                CommonRequestModel model = new CommonRequestModel(RequestType.StopMiJing);
                 NetworkManager.Send(model);
             }
             else
             {
-                CommonRequestModel model = new CommonRequestModel(40);
+                CommonRequestModel model = new CommonRequestModel(RequestType.StartMiJing);
                 NetworkManager.Send(model);
             }
         }
@@ -246,7 +246,7 @@ namespace DorraTec.Client.UI
             // Spends the chosen insight points and remembers the amount for the next visit.
             if (dunWuCount > 0)
             {
-                CommonRequestModel model = new CommonRequestModel(43)
+                CommonRequestModel model = new CommonRequestModel(RequestType.GanWu)
                 {
                     Count = dunWuCount
                 };
