@@ -51,11 +51,9 @@ namespace DorraTec.Client
             {
                 // Dividing by 1 at the location's unit level and power rescales experience into
                 // that location's unit, and the location's unit name is then added in 【】 brackets.
-                Number tempNumber = new Number(1d, locationUnitLevel, locationUnitPower);
-                output = output / tempNumber;
+                output = output / new Number(1d, locationUnitLevel, locationUnitPower);
             }
-            string expDisplayString = output.ToUnitString(GameData.Instance.Units, color, $"【{locationUnitName}】", specifiedDecimals);
-            return expDisplayString;
+            return output.ToUnitString(GameData.Instance.Units, color, $"【{locationUnitName}】", specifiedDecimals);
         }
 
         private static void LoadColors()
@@ -296,7 +294,7 @@ namespace DorraTec.Client
             {
                 count.BaseValue = System.Math.Ceiling(count.BaseValue);
             }
-            return count * (double)Player.ExpInterval;
+            return count * Player.ExpInterval;
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace DorraTec.Client.Network
 
         private static void HeartBeat(object obj)
         {
-            Send(new CommonRequestModel((short)DorraTec.Data.RequestType.Heartbeat));
+            Send(new CommonRequestModel(DorraTec.Data.RequestType.Heartbeat));
         }
 
         private static void LoginCallback(object obj)

@@ -22,145 +22,145 @@ namespace DorraTec.Client.Network
         /// </summary>
         protected override void InitializeHandlersCore()
         {
-            ModelTypes.Add((int)ResponseType.Authenticate, typeof(DorraTec.Data.AuthenticateResponseModel));
-            ModelTypes.Add((int)ResponseType.Exp, typeof(ExpResponseModel));
-            ModelTypes.Add((int)ResponseType.PlayerInfo, typeof(PlayerInfoResponseModel));
-            ModelTypes.Add((int)ResponseType.UpgradePlayer, typeof(PlayerUpgradeResponseModel));
-            ModelTypes.Add((int)ResponseType.Register, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.AdRequest, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.XianYuan, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.LogEvents, typeof(LogEventsResponseModel));
-            ModelTypes.Add((int)ResponseType.LianDan, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.LianQi, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ZiZhi, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.Body, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.Soul, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.GongFa, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.BenMing, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ZhenFa, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.FuZhou, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.KuiLei, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ChongWu, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.LiLian, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ZongMen, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.DaoTu, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.DaoLv, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ZhuanSheng, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.Ranking, typeof(RankingResponseModel));
-            ModelTypes.Add((int)ResponseType.MultiplyExp, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.OfflineReward, typeof(OfflineRewardResponseModel));
-            ModelTypes.Add((int)ResponseType.WuDaoStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.WuDaoUpdate, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.RongHeTianDaoStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.RongHeTianDaoUpdate, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.Message, typeof(MessageResponseModel));
-            ModelTypes.Add((int)ResponseType.ExploreFudi, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.SweepFudiStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.SweepFudi, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.RetreiveGifts, typeof(TianDaoGiftsResponseModel));
-            ModelTypes.Add((int)ResponseType.DaoZhongStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.PoJie, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.GetDaoZhong, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.MiJingStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.DunWuDian, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ChengHao, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ChengHaoChanged, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.LocationPopulations, typeof(LocationPopulationResponseModel));
-            ModelTypes.Add((int)ResponseType.DaoHangStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.DaoHangValue, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.DaoHangItemStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ResetPassword, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ChangeDaoHao, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.LunHui, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.Battle, typeof(BattleResponseModel));
-            ModelTypes.Add((int)ResponseType.LocationZhongZuStatus, typeof(LocationZhongZuResponseModel));
-            ModelTypes.Add((int)ResponseType.ChangeZhongZu, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ShiDaoStatus, typeof(ShiDaoStatusResponseModel));
-            ModelTypes.Add((int)ResponseType.RongHeDaoGuo, typeof(DaoGuoResponseModel));
-            ModelTypes.Add((int)ResponseType.JiHuoDaoGuoStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.UpgradeDaoGuo, typeof(DaoGuoUpgradeResponseModel));
-            ModelTypes.Add((int)ResponseType.TunShiDaoGuo, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ShouHuJinDiStatus, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ShengWang, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.TiaoZhanJinDi, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.YuanLiChanged, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.DingZhiChengHao, typeof(DingZhiChengHaoResponseModel));
-            ModelTypes.Add((int)ResponseType.DingZhiChengHaoStatusChanged, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.ActiveTianFu, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.UpgradeTianFu, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.TianFuDianChanged, typeof(CommonResponseModel));
-            ModelTypes.Add((int)ResponseType.CostDaoXin, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.Authenticate, typeof(DorraTec.Data.AuthenticateResponseModel));
+            ModelTypes.Add(ResponseType.Exp, typeof(ExpResponseModel));
+            ModelTypes.Add(ResponseType.PlayerInfo, typeof(PlayerInfoResponseModel));
+            ModelTypes.Add(ResponseType.UpgradePlayer, typeof(PlayerUpgradeResponseModel));
+            ModelTypes.Add(ResponseType.Register, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.AdRequest, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.XianYuan, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.LogEvents, typeof(LogEventsResponseModel));
+            ModelTypes.Add(ResponseType.LianDan, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.LianQi, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ZiZhi, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.Body, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.Soul, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.GongFa, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.BenMing, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ZhenFa, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.FuZhou, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.KuiLei, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ChongWu, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.LiLian, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ZongMen, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.DaoTu, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.DaoLv, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ZhuanSheng, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.Ranking, typeof(RankingResponseModel));
+            ModelTypes.Add(ResponseType.MultiplyExp, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.OfflineReward, typeof(OfflineRewardResponseModel));
+            ModelTypes.Add(ResponseType.WuDaoStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.WuDaoUpdate, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.RongHeTianDaoStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.RongHeTianDaoUpdate, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.Message, typeof(MessageResponseModel));
+            ModelTypes.Add(ResponseType.ExploreFudi, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.SweepFudiStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.SweepFudi, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.RetreiveGifts, typeof(TianDaoGiftsResponseModel));
+            ModelTypes.Add(ResponseType.DaoZhongStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.PoJie, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.GetDaoZhong, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.MiJingStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.DunWuDian, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ChengHao, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ChengHaoChanged, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.LocationPopulations, typeof(LocationPopulationResponseModel));
+            ModelTypes.Add(ResponseType.DaoHangStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.DaoHangValue, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.DaoHangItemStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ResetPassword, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ChangeDaoHao, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.LunHui, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.Battle, typeof(BattleResponseModel));
+            ModelTypes.Add(ResponseType.LocationZhongZuStatus, typeof(LocationZhongZuResponseModel));
+            ModelTypes.Add(ResponseType.ChangeZhongZu, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ShiDaoStatus, typeof(ShiDaoStatusResponseModel));
+            ModelTypes.Add(ResponseType.RongHeDaoGuo, typeof(DaoGuoResponseModel));
+            ModelTypes.Add(ResponseType.JiHuoDaoGuoStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.UpgradeDaoGuo, typeof(DaoGuoUpgradeResponseModel));
+            ModelTypes.Add(ResponseType.TunShiDaoGuo, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ShouHuJinDiStatus, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ShengWang, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.TiaoZhanJinDi, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.YuanLiChanged, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.DingZhiChengHao, typeof(DingZhiChengHaoResponseModel));
+            ModelTypes.Add(ResponseType.DingZhiChengHaoStatusChanged, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.ActiveTianFu, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.UpgradeTianFu, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.TianFuDianChanged, typeof(CommonResponseModel));
+            ModelTypes.Add(ResponseType.CostDaoXin, typeof(CommonResponseModel));
 
             // Each entry here needs a matching ModelTypes entry above; HandleMessageCore looks a
             // type up in ModelTypes only after finding it in this table.
-            subActions.Add((int)ResponseType.Authenticate, Authenticate);
-            subActions.Add((int)ResponseType.Exp, ExpChange);
-            subActions.Add((int)ResponseType.PlayerInfo, PlayerInfo);
-            subActions.Add((int)ResponseType.UpgradePlayer, UpgradePlayer);
-            subActions.Add((int)ResponseType.Register, Register);
-            subActions.Add((int)ResponseType.AdRequest, AdRequest);
-            subActions.Add((int)ResponseType.XianYuan, GetXianYuan);
-            subActions.Add((int)ResponseType.LogEvents, LogEvents);
-            subActions.Add((int)ResponseType.LianDan, LianDan);
-            subActions.Add((int)ResponseType.LianQi, LianQi);
-            subActions.Add((int)ResponseType.ZiZhi, ZiZhi);
-            subActions.Add((int)ResponseType.Body, Body);
-            subActions.Add((int)ResponseType.Soul, Soul);
-            subActions.Add((int)ResponseType.GongFa, GongFa);
-            subActions.Add((int)ResponseType.BenMing, BenMing);
-            subActions.Add((int)ResponseType.ZhenFa, ZhenFa);
-            subActions.Add((int)ResponseType.FuZhou, FuZhou);
-            subActions.Add((int)ResponseType.KuiLei, KuiLei);
-            subActions.Add((int)ResponseType.ChongWu, ChongWu);
-            subActions.Add((int)ResponseType.LiLian, LiLian);
-            subActions.Add((int)ResponseType.ZongMen, ZongMen);
-            subActions.Add((int)ResponseType.DaoTu, DaoTu);
-            subActions.Add((int)ResponseType.DaoLv, DaoLv);
-            subActions.Add((int)ResponseType.ZhuanSheng, ZhuanSheng);
-            subActions.Add((int)ResponseType.Ranking, Ranking);
-            subActions.Add((int)ResponseType.MultiplyExp, MultiplyExp);
-            subActions.Add((int)ResponseType.OfflineReward, OfflineReward);
-            subActions.Add((int)ResponseType.WuDaoStatus, DaoXinStatus);
-            subActions.Add((int)ResponseType.WuDaoUpdate, DaoXinUpdate);
-            subActions.Add((int)ResponseType.RongHeTianDaoStatus, RongHeTianDaoStatus);
-            subActions.Add((int)ResponseType.RongHeTianDaoUpdate, RongHeTianDaoUpdate);
-            subActions.Add((int)ResponseType.Message, ShowServerMessage);
-            subActions.Add((int)ResponseType.ExploreFudi, ExploreFudi);
-            subActions.Add((int)ResponseType.SweepFudiStatus, SweepFudiStatus);
-            subActions.Add((int)ResponseType.SweepFudi, SweepFudi);
-            subActions.Add((int)ResponseType.RetreiveGifts, RetreiveGifts);
-            subActions.Add((int)ResponseType.DaoZhongStatus, DaoZhongStatus);
-            subActions.Add((int)ResponseType.PoJie, PoJie);
-            subActions.Add((int)ResponseType.GetDaoZhong, GetDaoZhong);
-            subActions.Add((int)ResponseType.MiJingStatus, MiJingStatus);
-            subActions.Add((int)ResponseType.DunWuDian, DunWuDian);
-            subActions.Add((int)ResponseType.ChengHao, ChengHao);
-            subActions.Add((int)ResponseType.ChengHaoChanged, ChengHaoChanged);
-            subActions.Add((int)ResponseType.LocationPopulations, LocationPopulations);
-            subActions.Add((int)ResponseType.DaoHangStatus, DaoHangStatus);
-            subActions.Add((int)ResponseType.DaoHangValue, DaoHangValue);
-            subActions.Add((int)ResponseType.DaoHangItemStatus, DaoHangItemStatus);
-            subActions.Add((int)ResponseType.ResetPassword, ResetPasswordStatus);
-            subActions.Add((int)ResponseType.ChangeDaoHao, ChangeUsernameStatus);
-            subActions.Add((int)ResponseType.LunHui, LunHuiStatus);
-            subActions.Add((int)ResponseType.Battle, BiShiStatus);
-            subActions.Add((int)ResponseType.LocationZhongZuStatus, LocationZhongZuStatus);
-            subActions.Add((int)ResponseType.ChangeZhongZu, ChangeZhongZu);
-            subActions.Add((int)ResponseType.ShiDaoStatus, ShiDaoStatus);
-            subActions.Add((int)ResponseType.RongHeDaoGuo, RongHeDaoGuo);
-            subActions.Add((int)ResponseType.JiHuoDaoGuoStatus, JiHuoDaoGuoStatus);
-            subActions.Add((int)ResponseType.UpgradeDaoGuo, UpgradeDaoGuo);
-            subActions.Add((int)ResponseType.TunShiDaoGuo, TunShiDaoGuo);
-            subActions.Add((int)ResponseType.ShouHuJinDiStatus, ShouHuJinDiStatus);
-            subActions.Add((int)ResponseType.ShengWang, ShengWang);
-            subActions.Add((int)ResponseType.TiaoZhanJinDi, TiaoZhanJinDi);
-            subActions.Add((int)ResponseType.YuanLiChanged, YuanLiChanged);
-            subActions.Add((int)ResponseType.DingZhiChengHao, DingZhiChengHaoChanged);
-            subActions.Add((int)ResponseType.DingZhiChengHaoStatusChanged, DingZhiChengHaoStatusChanged);
-            subActions.Add((int)ResponseType.ActiveTianFu, ActiveTianFu);
-            subActions.Add((int)ResponseType.UpgradeTianFu, UpgradeTianFu);
-            subActions.Add((int)ResponseType.TianFuDianChanged, TianFuDianChanged);
-            subActions.Add((int)ResponseType.CostDaoXin, CostDaoXin);
+            subActions.Add(ResponseType.Authenticate, Authenticate);
+            subActions.Add(ResponseType.Exp, ExpChange);
+            subActions.Add(ResponseType.PlayerInfo, PlayerInfo);
+            subActions.Add(ResponseType.UpgradePlayer, UpgradePlayer);
+            subActions.Add(ResponseType.Register, Register);
+            subActions.Add(ResponseType.AdRequest, AdRequest);
+            subActions.Add(ResponseType.XianYuan, GetXianYuan);
+            subActions.Add(ResponseType.LogEvents, LogEvents);
+            subActions.Add(ResponseType.LianDan, LianDan);
+            subActions.Add(ResponseType.LianQi, LianQi);
+            subActions.Add(ResponseType.ZiZhi, ZiZhi);
+            subActions.Add(ResponseType.Body, Body);
+            subActions.Add(ResponseType.Soul, Soul);
+            subActions.Add(ResponseType.GongFa, GongFa);
+            subActions.Add(ResponseType.BenMing, BenMing);
+            subActions.Add(ResponseType.ZhenFa, ZhenFa);
+            subActions.Add(ResponseType.FuZhou, FuZhou);
+            subActions.Add(ResponseType.KuiLei, KuiLei);
+            subActions.Add(ResponseType.ChongWu, ChongWu);
+            subActions.Add(ResponseType.LiLian, LiLian);
+            subActions.Add(ResponseType.ZongMen, ZongMen);
+            subActions.Add(ResponseType.DaoTu, DaoTu);
+            subActions.Add(ResponseType.DaoLv, DaoLv);
+            subActions.Add(ResponseType.ZhuanSheng, ZhuanSheng);
+            subActions.Add(ResponseType.Ranking, Ranking);
+            subActions.Add(ResponseType.MultiplyExp, MultiplyExp);
+            subActions.Add(ResponseType.OfflineReward, OfflineReward);
+            subActions.Add(ResponseType.WuDaoStatus, DaoXinStatus);
+            subActions.Add(ResponseType.WuDaoUpdate, DaoXinUpdate);
+            subActions.Add(ResponseType.RongHeTianDaoStatus, RongHeTianDaoStatus);
+            subActions.Add(ResponseType.RongHeTianDaoUpdate, RongHeTianDaoUpdate);
+            subActions.Add(ResponseType.Message, ShowServerMessage);
+            subActions.Add(ResponseType.ExploreFudi, ExploreFudi);
+            subActions.Add(ResponseType.SweepFudiStatus, SweepFudiStatus);
+            subActions.Add(ResponseType.SweepFudi, SweepFudi);
+            subActions.Add(ResponseType.RetreiveGifts, RetreiveGifts);
+            subActions.Add(ResponseType.DaoZhongStatus, DaoZhongStatus);
+            subActions.Add(ResponseType.PoJie, PoJie);
+            subActions.Add(ResponseType.GetDaoZhong, GetDaoZhong);
+            subActions.Add(ResponseType.MiJingStatus, MiJingStatus);
+            subActions.Add(ResponseType.DunWuDian, DunWuDian);
+            subActions.Add(ResponseType.ChengHao, ChengHao);
+            subActions.Add(ResponseType.ChengHaoChanged, ChengHaoChanged);
+            subActions.Add(ResponseType.LocationPopulations, LocationPopulations);
+            subActions.Add(ResponseType.DaoHangStatus, DaoHangStatus);
+            subActions.Add(ResponseType.DaoHangValue, DaoHangValue);
+            subActions.Add(ResponseType.DaoHangItemStatus, DaoHangItemStatus);
+            subActions.Add(ResponseType.ResetPassword, ResetPasswordStatus);
+            subActions.Add(ResponseType.ChangeDaoHao, ChangeUsernameStatus);
+            subActions.Add(ResponseType.LunHui, LunHuiStatus);
+            subActions.Add(ResponseType.Battle, BiShiStatus);
+            subActions.Add(ResponseType.LocationZhongZuStatus, LocationZhongZuStatus);
+            subActions.Add(ResponseType.ChangeZhongZu, ChangeZhongZu);
+            subActions.Add(ResponseType.ShiDaoStatus, ShiDaoStatus);
+            subActions.Add(ResponseType.RongHeDaoGuo, RongHeDaoGuo);
+            subActions.Add(ResponseType.JiHuoDaoGuoStatus, JiHuoDaoGuoStatus);
+            subActions.Add(ResponseType.UpgradeDaoGuo, UpgradeDaoGuo);
+            subActions.Add(ResponseType.TunShiDaoGuo, TunShiDaoGuo);
+            subActions.Add(ResponseType.ShouHuJinDiStatus, ShouHuJinDiStatus);
+            subActions.Add(ResponseType.ShengWang, ShengWang);
+            subActions.Add(ResponseType.TiaoZhanJinDi, TiaoZhanJinDi);
+            subActions.Add(ResponseType.YuanLiChanged, YuanLiChanged);
+            subActions.Add(ResponseType.DingZhiChengHao, DingZhiChengHaoChanged);
+            subActions.Add(ResponseType.DingZhiChengHaoStatusChanged, DingZhiChengHaoStatusChanged);
+            subActions.Add(ResponseType.ActiveTianFu, ActiveTianFu);
+            subActions.Add(ResponseType.UpgradeTianFu, UpgradeTianFu);
+            subActions.Add(ResponseType.TianFuDianChanged, TianFuDianChanged);
+            subActions.Add(ResponseType.CostDaoXin, CostDaoXin);
         }
 
         /// <summary>
@@ -889,7 +889,7 @@ namespace DorraTec.Client.Network
             // execution reaches the else branch, which reads Id.Value.
             if (model.Id == 0)
             {
-                player.XianYuan.SweepTask = null; ;
+                player.XianYuan.SweepTask = null;
             }
             else
             {
@@ -917,7 +917,7 @@ namespace DorraTec.Client.Network
                 // sent.
                 item.SweepedTimes += model.ValueInt32.Value;
             }
-            MessageCenter.SendMessage("SWEEPFUDI", (object)model.Id.Value);
+            MessageCenter.SendMessage("SWEEPFUDI", model.Id.Value);
         }
 
         protected void RetreiveGifts(object obj, DataModel dataModel)
@@ -1074,7 +1074,7 @@ namespace DorraTec.Client.Network
             {
                 TaskObject task = new TaskObject();
                 task.Id = model.Id.Value;
-                task.TotalTimes = model.ValueInt32.Value; ;
+                task.TotalTimes = model.ValueInt32.Value;
                 task.StartTime = model.ValueInt64.Value;
                 player.DaoHang.WuDaoTask = task;
             }
@@ -1234,7 +1234,7 @@ namespace DorraTec.Client.Network
                 Global.Player.DaoGuo.Items.Find((d) =>
                 {
                     return d.Id == model.Id;
-                }).IsActive = model.ValueInt32.Value == 0 ? false : true;
+                }).IsActive = model.ValueInt32.Value != 0;
                 Global.Player.DaoGuo.Restore();
 
                 MessageCenter.SendMessage("JiHuoDaoGuoStatus");
@@ -1401,7 +1401,7 @@ namespace DorraTec.Client.Network
             Player player = (Player)obj;
             CommonResponseModel model = (CommonResponseModel)dataModel;
             // Any non-zero Id counts as active.
-            player.DingZhiChengHao.IsActived = model.Id.Value == 0 ? false : true;
+            player.DingZhiChengHao.IsActived = model.Id.Value != 0;
             MessageCenter.SendMessage("DingZhiChengHaoStatusChanged");
         }
 

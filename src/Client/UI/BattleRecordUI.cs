@@ -82,14 +82,14 @@ namespace DorraTec.Client.UI
 			battleLeftPlayerBuffText.gameObject.SetActive(false);
 			battleLeftPlayerDieText.gameObject.SetActive(false);
 			battleLeftPlayerHPText.text = string.Format("{0}/{1}", leftPlayerCurrentHP, leftPlayerMaxHP);
-			battleLeftPlayerHPImage.fillAmount = (float)leftPlayerCurrentHP / (float)leftPlayerMaxHP;
+			battleLeftPlayerHPImage.fillAmount = leftPlayerCurrentHP / leftPlayerMaxHP;
 
 			// 右方玩家
 			battleRightPlayerNameText.text = rightPlayerName;
 			battleRightPlayerBuffText.gameObject.SetActive(false);
 			battleRightPlayerDieText.gameObject.SetActive(false);
 			battleRightPlayerHPText.text = string.Format("{0}/{1}", rightPlayerCurrentHP, rightPlayerMaxHP);
-			battleRightPlayerHPImage.fillAmount = (float)rightPlayerCurrentHP / (float)rightPlayerMaxHP;
+			battleRightPlayerHPImage.fillAmount = rightPlayerCurrentHP / rightPlayerMaxHP;
 
 			// Each record plays for one second, so the exit countdown starts at the two-second
 			// minimum plus one second per record; five records give seven seconds.

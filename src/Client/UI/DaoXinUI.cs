@@ -234,7 +234,7 @@ namespace DorraTec.Client.UI
             }
             else
             {
-                Set("totalMiliSeconds", (long)Global.Player.AdDelay);
+                Set("totalMiliSeconds", Global.Player.AdDelay);
                 Set("startTime", Global.Player.DaoXin.RequestAdTimestamp);
                 AddRepeat("updateButton", UpdateButtonTime, 1);
             }

@@ -176,7 +176,7 @@ namespace DorraTec.Client.UI
         long s = Utility.GetTimestamp() - Get<long>("startTime");
         // The subtraction is divided by 1000, which treats both the stored seconds and the
         // timestamp difference as milliseconds.
-        remainSeconds = (remainSeconds - (double)s) / 1000d;
+        remainSeconds = (remainSeconds - s) / 1000d;
         if (remainSeconds < Number.Zero)
         {
           actionButtonText.text = Get<String>("originalText");

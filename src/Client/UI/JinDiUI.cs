@@ -232,9 +232,7 @@ namespace DorraTec.Client.UI
             {
                 currentJinDiShengWang = totalJinDIShengWang;
             }
-            string result = string.Format("{0}/{1}", currentJinDiShengWang, totalJinDIShengWang);
-
-            return result;
+            return string.Format("{0}/{1}", currentJinDiShengWang, totalJinDIShengWang);
         }
 
         /// <summary>
@@ -245,7 +243,7 @@ namespace DorraTec.Client.UI
             if (this.player.JinDi.ShouHuTask != null)
             {
                 // Each guard time unit is 10000 ms; 3 units give a 30000 ms task.
-                Number totalMiliSeconds = Number.Zero + (double)(10000 * this.player.JinDi.ShouHuTask.TotalTimes);
+                Number totalMiliSeconds = Number.Zero + 10000 * this.player.JinDi.ShouHuTask.TotalTimes;
                 this.Set("totalMiliSeconds", totalMiliSeconds);
                 this.Set("startTime", this.player.JinDi.ShouHuTask.StartTime);
 
@@ -268,7 +266,7 @@ namespace DorraTec.Client.UI
                 long now = Utility.GetTimestamp();
                 long elapseTime = now - startTime;
                 // Remaining time in seconds: 30000 ms total with 12000 ms elapsed shows 18.
-                totalMiliSeconds = (totalMiliSeconds - (double)elapseTime) / 1000d;
+                totalMiliSeconds = (totalMiliSeconds - elapseTime) / 1000d;
                 if (totalMiliSeconds < Number.Zero)
                 {
                     this.shouHuText.text = this.originalButtonValue;

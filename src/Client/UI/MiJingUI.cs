@@ -148,7 +148,7 @@ namespace DorraTec.Client.UI
             double cultrueTime = GameData.Instance.CommonConfig.MiJingMaxHours * 3600.0 / GameData.Instance.CommonConfig.YearScale;
             int startSecond = Global.Player.MiJingTask.TotalTimes / 1000;
             long currentCultureSecond = (Utility.GetTimestamp() - this.Get<long>("startTime")) / 1000;
-            double totalSeconds = startSecond + currentCultureSecond + 0.00;
+            double totalSeconds = startSecond + currentCultureSecond;
             // Clamp at the maximum and stop ticking; the server owns the real end.
             if (totalSeconds > GameData.Instance.CommonConfig.MiJingMaxHours * 3600.0)
             {
