@@ -100,16 +100,16 @@ public class ShiDaoRewardsUI : global::DorraTec.Client.UI.BaseUI
         // skipped and the message stays empty.
         if (rewards.Rewards.Contains(":"))
         {
-            var sreward = rewards.Rewards.Split('|');
-            foreach (var item in sreward)
+            var pairs = rewards.Rewards.Split('|');
+            foreach (var item in pairs)
             {
                 if (item.Contains(":"))
                 {
-                    var arr = item.Split(':');
+                    var parts = item.Split(':');
                     // Enum.Parse throws on an unknown resource name, which aborts building the
                     // whole message.
-                    var key = (ResourceType)Enum.Parse(typeof(ResourceType), arr[0]);
-                    var val = arr[1];
+                    var key = (ResourceType)Enum.Parse(typeof(ResourceType), parts[0]);
+                    var val = parts[1];
                     // Zero amounts and amounts that are not int are dropped silently.
                     if (!int.TryParse(val, out var v) || v == 0) continue;
                     if (v < 0)

@@ -157,11 +157,11 @@ namespace DorraTec.Client
         /// </summary>
         public static string GetTimeFormat(Number seconds)
         {
-            double seconds2 = seconds.ToDouble();
-            long h = (long)(seconds2 / 3600);
+            double totalSeconds = seconds.ToDouble();
+            long h = (long)(totalSeconds / 3600);
             // Only the remainder under one hour is cast to int, so this cast cannot overflow even
             // when the hour count is large.
-            int temp = (int)(seconds2 - h * 3600);
+            int temp = (int)(totalSeconds - h * 3600);
             int m = temp / 60;
             int s = temp % 60;
             return $"{h:D2}:{m:D2}:{s:D2}";
@@ -173,9 +173,9 @@ namespace DorraTec.Client
         /// </summary>
         public static string GetTimeFormat(long seconds)
         {
-            double seconds2 = seconds;
-            long h = (long)(seconds2 / 3600);
-            int temp = (int)(seconds2 - h * 3600);
+            double totalSeconds = seconds;
+            long h = (long)(totalSeconds / 3600);
+            int temp = (int)(totalSeconds - h * 3600);
             int m = temp / 60;
             int s = temp % 60;
             return $"{h:D2}:{m:D2}:{s:D2}";
@@ -434,7 +434,7 @@ namespace DorraTec.Client
         public const string SHENGWANGCHANGED = "ShengWangChanged";
         public const string EXPLOREJINDI = "ExploreJinDi";
         public const string SWEEPJINDI = "SweepJinDi";
-        public const string TIANZHAOJINDI = "TiaoZhanJinDi";
+        public const string TIAOZHANJINDI = "TiaoZhanJinDi";
 
         public const string YUANLICHANGED = "YuanLiChanged";
         public const string DINGZHICHENGHAOCHANGED = "DingZhiChengHaoChanged";

@@ -1014,16 +1014,16 @@ namespace DorraTec.Client.Network
             // Id in slot 1.
             if (model.Id.Value != 0)
             {
-                int[] arr = null;
-                foreach (int[] aa in player.ChengHao.ChengHaos)
+                int[] found = null;
+                foreach (int[] chengHao in player.ChengHao.ChengHaos)
                 {
-                    if (aa[1] == model.Id.Value)
+                    if (chengHao[1] == model.Id.Value)
                     {
-                        arr = aa;
+                        found = chengHao;
                         break;
                     }
                 }
-                if (arr == null)
+                if (found == null)
                 {
 
                     // The new entry is stored as [ValueInt32, Id], putting Id in slot 1, where the

@@ -75,8 +75,8 @@ namespace DorraTec.Client.UI
 			leftPlayerName = Global.Player.ZhongZu != null && Global.Player.ZhongZu.Id > 0 ? Data.GameData.Instance.ZhongZus.Find(z => z.Id == Global.Player.ZhongZu.Id).Name + "·" + Global.Player.Name : Global.Player.Name;
 			// The fourth field is a race id; when no race matches, the defender is shown by bare
 			// name.
-			var zz = Data.GameData.Instance.ZhongZus.Find(z => z.Id == int.Parse(defender[3]));
-			rightPlayerName = zz == null ? defender[1] : zz.Name + "·" + defender[1];
+			var zhongZu = Data.GameData.Instance.ZhongZus.Find(z => z.Id == int.Parse(defender[3]));
+			rightPlayerName = zhongZu == null ? defender[1] : zhongZu.Name + "·" + defender[1];
 			// 左方玩家
 			battleLeftPlayerNameText.text = leftPlayerName;
 			battleLeftPlayerBuffText.gameObject.SetActive(false);

@@ -157,8 +157,8 @@ namespace DorraTec.Client.UI
         // repeat fires immediately and then once per second.
         if (count != data.MaxCount && !lowLevel)
         {
-          Number expNeedle = data.UpgradeExp[count];
-          var expCostSeconds = Global.GetExpCostSeconds(expNeedle);
+          Number expNeeded = data.UpgradeExp[count];
+          var expCostSeconds = Global.GetExpCostSeconds(expNeeded);
           Set("remainSeconds", expCostSeconds);
           Set("startTime", Utility.GetTimestamp());
           AddRepeat("updateButton", UpdateButtonTime, 1);

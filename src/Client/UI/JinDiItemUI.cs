@@ -41,7 +41,7 @@ namespace DorraTec.Client.UI
             sweepButton = GetChildComponent<Button>("ButtonSweep");
             hideItem = GetChildComponent<Transform>("HideItem");
 
-            tiaoZhanButton.onClick.AddListener(TianZhanButtonClick);
+            tiaoZhanButton.onClick.AddListener(TiaoZhanButtonClick);
 
             player = Global.Player;
             jinDiData = Get<JinDiData>("jinDiData");
@@ -115,7 +115,7 @@ namespace DorraTec.Client.UI
             NeedUpdate = true;
         }
 
-        void TianZhanButtonClick()
+        void TiaoZhanButtonClick()
         {
             // A challenge is sent only while challenged layers are behind explored layers.
             if (jinDiItem.AvailableTiaoZhanLevel < jinDiItem.ExploredLevel)

@@ -211,12 +211,12 @@ namespace DorraTec.Client.UI
         /// </summary>
         private string GetJinDiSummary(int zhongZuId)
         {
-            int totalJinDIShengWang = 0;
+            int totalJinDiShengWang = 0;
             foreach (var item in GameData.Instance.JinDis)
             {
                 if (item.ZhongZu == zhongZuId)
                 {
-                    totalJinDIShengWang += item.LayersCount;
+                    totalJinDiShengWang += item.LayersCount;
                 }
             }
 
@@ -228,11 +228,11 @@ namespace DorraTec.Client.UI
             }
             // The cast to int happens before division, so reputation above int range wraps.
             int currentJinDiShengWang = (int)currentShengWang / 30;
-            if (currentJinDiShengWang > totalJinDIShengWang)
+            if (currentJinDiShengWang > totalJinDiShengWang)
             {
-                currentJinDiShengWang = totalJinDIShengWang;
+                currentJinDiShengWang = totalJinDiShengWang;
             }
-            return string.Format("{0}/{1}", currentJinDiShengWang, totalJinDIShengWang);
+            return string.Format("{0}/{1}", currentJinDiShengWang, totalJinDiShengWang);
         }
 
         /// <summary>

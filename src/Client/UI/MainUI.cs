@@ -161,10 +161,10 @@ namespace DorraTec.Client.UI
             levelText.text = builder.ToString();
 
             builder.Clear();
-            var zhonzZu = player.GetPlayerZhongZu();
-            if (!string.IsNullOrEmpty(zhonzZu))
+            var zhongZu = player.GetPlayerZhongZu();
+            if (!string.IsNullOrEmpty(zhongZu))
             {
-                builder.AppendLine(zhonzZu);
+                builder.AppendLine(zhongZu);
             }
 
             builder.Append(player.AgeInYears);

@@ -108,11 +108,11 @@ namespace DorraTec.Client.UI
         protected override void UpdateCore()
         {
             // Maximum meditation time in scaled units: hours to seconds divided by YearScale.
-            double cultrueTime = GameData.Instance.CommonConfig.MiJingMaxHours * 3600.0 / GameData.Instance.CommonConfig.YearScale;
+            double cultureTime = GameData.Instance.CommonConfig.MiJingMaxHours * 3600.0 / GameData.Instance.CommonConfig.YearScale;
             int totalSeconds = Global.Player.MiJingTask.TotalTimes / 1000;
             int culturedSeconds = totalSeconds / GameData.Instance.CommonConfig.YearScale;
             this.timeText.text =
-                string.Format("{0}/{1} ({2})", culturedSeconds, cultrueTime, Global.GetTimeFormat(new Number(totalSeconds))
+                string.Format("{0}/{1} ({2})", culturedSeconds, cultureTime, Global.GetTimeFormat(new Number(totalSeconds))
                 );
             // A nonzero start time means meditation is running, so the button stops it and the
             // timer ticks.
@@ -136,7 +136,7 @@ namespace DorraTec.Client.UI
             }
 
             // The prefab description holds a {0} slot for the maximum time.
-            this.descriptionText.text = string.Format(this.originalText, cultrueTime);
+            this.descriptionText.text = string.Format(this.originalText, cultureTime);
 
             this.jinDiText.text = this.jinDiContent;
 
@@ -145,7 +145,7 @@ namespace DorraTec.Client.UI
 
         private void UpdateTime()
         {
-            double cultrueTime = GameData.Instance.CommonConfig.MiJingMaxHours * 3600.0 / GameData.Instance.CommonConfig.YearScale;
+            double cultureTime = GameData.Instance.CommonConfig.MiJingMaxHours * 3600.0 / GameData.Instance.CommonConfig.YearScale;
             int startSecond = Global.Player.MiJingTask.TotalTimes / 1000;
             long currentCultureSecond = (Utility.GetTimestamp() - this.Get<long>("startTime")) / 1000;
             double totalSeconds = startSecond + currentCultureSecond;
@@ -158,7 +158,7 @@ namespace DorraTec.Client.UI
             int culturedSeconds = (int)totalSeconds / GameData.Instance.CommonConfig.YearScale;
 
             this.timeText.text =
-                string.Format("{0}/{1} ({2})", culturedSeconds, cultrueTime, Global.GetTimeFormat(new Number(totalSeconds))
+                string.Format("{0}/{1} ({2})", culturedSeconds, cultureTime, Global.GetTimeFormat(new Number(totalSeconds))
                 );
         }
 

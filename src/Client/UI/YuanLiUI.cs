@@ -11,7 +11,7 @@ namespace DorraTec.Client.UI
 		private Text dingZhiChengHaoText;
 		private InputField chengHaoInputField;
 		private Button qiYuanButton;
-		private Button dingZhiChenHaoButton;
+		private Button dingZhiChengHaoButton;
 		private Button jiHuoButton;
 		private Transform hideItem;
 		private Player player;
@@ -28,7 +28,7 @@ namespace DorraTec.Client.UI
 			dingZhiChengHaoText = GetChildComponent<Text>("TextChengHao");
 			chengHaoInputField = GetChildComponent<InputField>("InputFieldChenHao");
 			qiYuanButton = GetChildComponent<Button>("ButtonQiYuan");
-			dingZhiChenHaoButton = GetChildComponent<Button>("ButtonDingZhi");
+			dingZhiChengHaoButton = GetChildComponent<Button>("ButtonDingZhi");
 			jiHuoButton = GetChildComponent<Button>("ButtonJiHuo");
 			hideItem = GetChildComponent<Transform>("HideItem");
 			player = Global.Player;
@@ -47,7 +47,7 @@ namespace DorraTec.Client.UI
 			isActived = player.DingZhiChengHao.IsActived;
 			jiHuoButton.gameObject.SetActive(!string.IsNullOrEmpty(player.DingZhiChengHao.ChengHao));
 			jiHuoButton.onClick.AddListener(JiHuoDingZhiChengHaoButtonClick);
-			dingZhiChenHaoButton.onClick.AddListener(DingZhiChengHaoButtonClick);
+			dingZhiChengHaoButton.onClick.AddListener(DingZhiChengHaoButtonClick);
 			qiYuanButton.onClick.AddListener(QiYuanButtonClick);
 			MessageCenter.AddMsgListener("YuanLiChanged", YuanLiChanged);
 			MessageCenter.AddMsgListener("DingZhiChengHaoChanged", DingZhiChengHaoChanged);

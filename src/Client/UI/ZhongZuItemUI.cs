@@ -29,7 +29,7 @@ namespace DorraTec.Client.UI
             diDuiText = this.GetChildComponent<Text>("PanelFillTwoText/TextDiDui");
             buffText = this.GetChildComponent<Text>("PanelFillTwoText/TextBuffer");
 
-            selectButton.onClick.AddListener(SelectButtionClick);
+            selectButton.onClick.AddListener(SelectButtonClick);
 
             // Every row listens, so after any race change all rows recheck whether their select
             // button should show.
@@ -68,7 +68,7 @@ namespace DorraTec.Client.UI
             NeedUpdate = false;
         }
 
-        private void SelectButtionClick()
+        private void SelectButtonClick()
         {
             UIManager.ShowNormalDialog("是否选择成为" + Helper.GetColoredText(zhongZuData.Name, Colors.Green) + "?\r\n" +
                 "1. 族长换种族后将被去掉族长职位\r\n" +

@@ -22,7 +22,7 @@ namespace DorraTec.Client.UI
         private long tiaoZhanZuZhangTimestamp;
         private Dictionary<int, int> populations;
         private ChangeZhongZuResult changeZhongZuResult;
-        private string tiaoZhangText;
+        private string tiaoZhanText;
         protected override bool IsReturnable
         {
             get
@@ -38,7 +38,7 @@ namespace DorraTec.Client.UI
             tiaoZhanButton = this.GetChildComponent<Button>("PanelOptions/PanelZuZhang/ButtonTiaoZhan");
             contentTransform = this.GetChildComponent<Transform>("PanelContent/ScrollViewVertical/Viewport/Content");
 
-            tiaoZhangText = tiaoZhanButton.GetChildComponent<Text>("Text").text;
+            tiaoZhanText = tiaoZhanButton.GetChildComponent<Text>("Text").text;
             changeZhongZuResult = ChangeZhongZuResult.None;
 
             MessageCenter.AddMsgListener("LocationZhongZuStatus", LocationZhongZuStatus);
@@ -130,7 +130,7 @@ namespace DorraTec.Client.UI
             // toward zero, so the label shows 0 for up to about two seconds before it resets.
             if (seconds < 0)
             {
-                tiaoZhanButton.GetChildComponent<Text>("Text").text = tiaoZhangText;
+                tiaoZhanButton.GetChildComponent<Text>("Text").text = tiaoZhanText;
 
                 RemoveRepeat("updateButton");
 

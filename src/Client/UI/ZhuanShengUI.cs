@@ -32,8 +32,8 @@ namespace DorraTec.Client.UI
             });
 
             // Indexes LunHuis[0], so the LunHui table must hold at least one entry or this throws.
-            var isUnHoAvailable = Global.Player.Level >= GameData.Instance.LunHuis[0].RequiredLevel;
-            this.lunHuiButton.gameObject.SetActive(isUnHoAvailable);
+            var isLunHuiAvailable = Global.Player.Level >= GameData.Instance.LunHuis[0].RequiredLevel;
+            this.lunHuiButton.gameObject.SetActive(isLunHuiAvailable);
         }
     }
 
