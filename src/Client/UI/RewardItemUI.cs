@@ -23,9 +23,9 @@ namespace DorraTec.Client.UI
             titleText.text = gift.Title;
 
             var resource = Data.GameData.Instance.ResourceTypes.Find(r => r.Id == gift.ResourceType);
-            // Resource id 1 is a duration, so the word for minutes is shown after its count; all
+            // An Exp gift is a duration, so the word for minutes is shown after its count; all
             // other resources have no unit.
-            var pos = resource.Id == 1 ? "分钟" : "";
+            var pos = resource.Id == (int)Data.ResourceType.Exp ? "分钟" : "";
             descriptionText.text = gift.Message + Data.Helper.GetColoredText(string.Format("{0}*{1}{2}", resource.Name, gift.Count, pos), Data.Colors.Green);
 
             NeedUpdate = false;

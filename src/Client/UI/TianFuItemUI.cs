@@ -328,19 +328,19 @@ namespace DorraTec.Client.UI
 
         private string GetPropertyName(int id)
         {
-            switch (id)
+            switch ((AttributeType)id)
             {
-                case 1:
+                case AttributeType.Attack:
                     return "攻击";
-                case 2:
+                case AttributeType.Defense:
                     return "防御";
-                case 3:
+                case AttributeType.HP:
                     return "血量";
-                case 4:
+                case AttributeType.Crit:
                     return "暴击";
-                case 5:
+                case AttributeType.Dodge:
                     return "闪避";
-                case 6:
+                case AttributeType.Speed:
                     return "速度";
             }
 
