@@ -29,7 +29,7 @@ namespace DorraTec.Data
             this.upgradeResult = upgradeResult;
         }
 
-        public override short Type => 60;
+        public override short Type => ResponseType.UpgradeDaoGuo;
 
         public int DaoGuoId { get => daoGuoId; set => daoGuoId = value; }
         public int DaoGuoLevel { get => daoGuoLevel; set => daoGuoLevel = value; }

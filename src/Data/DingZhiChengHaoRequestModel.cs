@@ -8,7 +8,7 @@ namespace DorraTec.Data
     public class DingZhiChengHaoRequestModel : DataModel
     {
         public string ChengHao;
-        public override short Type => 67;
+        public override short Type => RequestType.DingZhiChengHao;
 
         /// <summary>
         /// Starts from string.Empty rather than null, so Write has a value even when no title was

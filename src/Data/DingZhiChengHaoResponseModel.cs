@@ -23,7 +23,7 @@ namespace DorraTec.Data
             this.usedCount = usedCount;
         }
 
-        public override short Type => 68;
+        public override short Type => ResponseType.DingZhiChengHao;
 
         public string ChengHao { get => chengHao; set => chengHao = value; }
         public int UsedCount { get => usedCount; set => usedCount = value; }

@@ -17,7 +17,7 @@ namespace DorraTec.Data
         public long Age;
         public string Reason;
 
-        public override short Type => 4;
+        public override short Type => ResponseType.Exp;
 
         private class Types
         {

@@ -8,7 +8,7 @@ namespace DorraTec.Data
     /// </summary>
     public class LocationPopulationResponseModel : DataModel
     {
-        public override short Type => 44;
+        public override short Type => ResponseType.LocationPopulations;
 
         public Dictionary<int, int> Populations = new Dictionary<int, int>();
 

@@ -9,7 +9,7 @@ namespace DorraTec.Data
     /// </summary>
     public class LocationZhongZuResponseModel : DataModel
     {
-        public override short Type => 52;
+        public override short Type => ResponseType.LocationZhongZuStatus;
 
         public Dictionary<int, int> Populations = new Dictionary<int, int>();
         public string ZuZhang;

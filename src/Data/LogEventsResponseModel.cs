@@ -13,7 +13,7 @@ namespace DorraTec.Data
         /// <summary>
         /// SubLength is declared but is not read or written here.
         /// </summary>
-        public override short Type => 11;
+        public override short Type => ResponseType.LogEvents;
 
         private class Types
         {

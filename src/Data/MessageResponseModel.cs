@@ -22,7 +22,7 @@ namespace DorraTec.Data
             Message = message;
         }
 
-        public override short Type => 8;
+        public override short Type => ResponseType.Message;
 
         private class Types
         {

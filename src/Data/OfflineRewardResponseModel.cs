@@ -10,7 +10,7 @@ namespace DorraTec.Data
     {
         public List<ResourceRecord> Records = new List<ResourceRecord>();
         public long Time;
-        public override short Type => 3;
+        public override short Type => ResponseType.OfflineReward;
 
         private class Types
         {

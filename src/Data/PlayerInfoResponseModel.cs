@@ -22,7 +22,7 @@ namespace DorraTec.Data
         /// <summary>
         /// The default is "" rather than null, so Write always has a string.
         /// </summary>
-        public override short Type => 2;
+        public override short Type => ResponseType.PlayerInfo;
 
         private class Types
         {

@@ -10,7 +10,7 @@ namespace DorraTec.Data
         public CharactorUpgradeResult Result;
         public int Level;
 
-        public override short Type => 6;
+        public override short Type => ResponseType.UpgradePlayer;
 
         private class Types
         {

@@ -10,7 +10,7 @@ namespace DorraTec.Data
     {
         public int Spacing;
         public List<RankingRecord> RankingRecords = new List<RankingRecord>();
-        public override short Type => 28;
+        public override short Type => ResponseType.Ranking;
 
         private class Types
         {

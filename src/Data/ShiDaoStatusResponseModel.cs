@@ -12,7 +12,7 @@ namespace DorraTec.Data
         public string Rewards;
         public int TiaoZhanCount;
         public List<string> Logs = new List<string>();
-        public override short Type => 54;
+        public override short Type => ResponseType.ShiDaoStatus;
 
         private class Types
         {

@@ -8,7 +8,7 @@ namespace DorraTec.Data
     /// </summary>
     public class TianDaoGiftsResponseModel : DataModel
     {
-        public override short Type => 36;
+        public override short Type => ResponseType.RetreiveGifts;
 
         public List<TianDaoGiftRecord> TianDaoGiftRecords = new List<TianDaoGiftRecord>();
 
