@@ -62,7 +62,7 @@ namespace DorraTec.Data
                     break;
                 case Types.IsScuessful:
                     // Only the value 1 means success; any other number reads as a failure.
-                    IsScuessful = Helper.ReadNumber(br) == 1 ? true : false;
+                    IsScuessful = Helper.ReadNumber(br) == 1;
                     break;
                 case Types.Rewards:
                     Rewards = Helper.ReadString(br);

@@ -316,8 +316,7 @@ namespace DorraTec.Data
             var daoXin = GameData.Instance.DaoXins.Find(d => d.Id == (Type - 1) / 9 + 1);
             var subName = daoXin.SubItems[Type - (daoXin.Id - 1) * 9 - 1];
             subName = subName.Substring(0, subName.Length - 2);
-            var name = Helper.GetColoredText(subName, (GameData.Instance.DaoGuos.Find(d => d.Id == Quality)).ColorId);
-            return name;
+            return Helper.GetColoredText(subName, GameData.Instance.DaoGuos.Find(d => d.Id == Quality).ColorId);
         }
 
         public string GetQualityName()
@@ -356,7 +355,7 @@ namespace DorraTec.Data
             }
 
             // Quality 1 to 9 get a name. Other values produce colored empty text.
-            return Helper.GetColoredText(qualityName, (GameData.Instance.DaoGuos.Find(d => d.Id == Quality)).ColorId);
+            return Helper.GetColoredText(qualityName, GameData.Instance.DaoGuos.Find(d => d.Id == Quality).ColorId);
         }
     }
 }

@@ -73,8 +73,7 @@ namespace DorraTec.Data
             var totalTiaoZhanLevel = GetTotalTiaoZhanLevel();
             // Each level removes 0.01%. For example, 500 levels give 0.95. Totals above 10000 go
             // to zero or below.
-            var ratio = 1 - totalTiaoZhanLevel * 0.0001;
-            return ratio;
+            return 1 - totalTiaoZhanLevel * 0.0001;
         }
 
         /// <summary>
@@ -86,8 +85,7 @@ namespace DorraTec.Data
             var totalTiaoZhanLevel = GetTotalTiaoZhanLevel();
 
             // 每10级增加1%道果效果
-            var ratio = 1 + totalTiaoZhanLevel * 0.001;
-            return ratio;
+            return 1 + totalTiaoZhanLevel * 0.001;
         }
     }
 

@@ -221,8 +221,7 @@ namespace DorraTec.Data
 
         public static Number operator *(Number a, double b)
         {
-            var c = new Number(b);
-            return a * c;
+            return a * new Number(b);
         }
 
         public static Number operator /(Number a, Number b)
@@ -236,8 +235,7 @@ namespace DorraTec.Data
         }
         public static Number operator /(Number a, double b)
         {
-            var c = new Number(b);
-            return a / c;
+            return a / new Number(b);
         }
 
         private static int GetTotalUnitsLength(Number a)
@@ -285,8 +283,7 @@ namespace DorraTec.Data
 
         public static Number operator +(Number a, double b)
         {
-            var number = new Number(b);
-            return a + number;
+            return a + new Number(b);
         }
 
         /// <summary>
@@ -301,8 +298,7 @@ namespace DorraTec.Data
 
         public static Number operator -(Number a, double b)
         {
-            var number = new Number(b);
-            return a - number;
+            return a - new Number(b);
         }
 
         /// <summary>

@@ -215,8 +215,7 @@ namespace DorraTec.Data
       public int GetLocation()
       {
          // Each location covers 100 levels: levels 1-100 give 1, 101-200 give 2, 250 gives 3.
-         int location = (Level - 1) / 100 + 1;
-         return location;
+         return (Level - 1) / 100 + 1;
       }
 
       public string GetPlayerZhongZu()
@@ -253,8 +252,7 @@ namespace DorraTec.Data
       public int GetLevelBeforeLunHui()
       {
          int lunHuiValue = LunHui.LunHuis[LunHui.LunHuis.Count - 1];
-         int level = GameData.Instance.LunHuis.Find(l => l.Id == lunHuiValue).RequiredLevel;
-         return level;
+         return GameData.Instance.LunHuis.Find(l => l.Id == lunHuiValue).RequiredLevel;
       }
 
       public int GetLunHuiLocation()
@@ -615,8 +613,7 @@ namespace DorraTec.Data
                break;
             }
          }
-         var dingZhiChengHaoData = dingZhiChengHaos.Find(d => d.Id == dingZhiChengHaoDataIndex);
-         return dingZhiChengHaoData;
+         return dingZhiChengHaos.Find(d => d.Id == dingZhiChengHaoDataIndex);
       }
 
       public string GetActivedChengHao(int chengHaoId, int chengHaoLocationId)
@@ -747,8 +744,8 @@ namespace DorraTec.Data
          Attributes.MaxAttack = (long)((buff + 1) * 1.8);
          Attributes.HP = (long)((buff + 1) * 11.3);
          Attributes.Defense = (long)((buff + 1) * 1.2);
-         Attributes.Crit = (long)buff;
-         Attributes.Dodge = (long)buff;
+         Attributes.Crit = buff;
+         Attributes.Dodge = buff;
          Attributes.Speed = (int)buff;
 
          var temp = new Dictionary<AttributeType, double>();

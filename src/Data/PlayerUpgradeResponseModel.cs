@@ -35,7 +35,7 @@ namespace DorraTec.Data
         protected override void Write(BinaryWriter bw)
         {
             Helper.WriteNumber(bw, Types.Result, (long)Result);
-            Helper.WriteNumber(bw, Types.Level, (long)Level);
+            Helper.WriteNumber(bw, Types.Level, Level);
         }
     }
 }
