@@ -46,7 +46,7 @@ namespace DorraTec.Data
                 // A buff of 40 gives a multiplier of 1.4.
                 Buff = (lunHuiData.Buff + 100d) / 100d;
 
-                BuffString = (new Number(lunHuiData.Buff).ToUnitString(GameData.Instance.Units, Colors.Green, "%"));
+                BuffString = new Number(lunHuiData.Buff).ToUnitString(GameData.Instance.Units, Colors.Green, "%");
             }
         }
     }

@@ -154,13 +154,13 @@ namespace DorraTec.Data
             var result = Math.Round(BaseValue, decimals).ToString();
             if(UnitId > 0)
             {
-                UnitData ed = unitsData[UnitId - 1];
-                result += ed.Name;
+                UnitData unitData = unitsData[UnitId - 1];
+                result += unitData.Name;
             }
             if(Power > 0)
             {
-                UnitData ed = unitsData[unitsData.Count - 1];
-                result += ed.Name;
+                UnitData unitData = unitsData[unitsData.Count - 1];
+                result += unitData.Name;
                 if(Power >= 2)
                 {
                     result += "·" + Power;

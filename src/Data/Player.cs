@@ -495,12 +495,12 @@ namespace DorraTec.Data
       {
          var temp = new Dictionary<int, List<JinDiItem>>();
 
-         // Bubble sort by Id, stopping early once a pass makes no swap (the flag means "swapped").
+         // Bubble sort by Id, stopping early once a pass makes no swap.
          // Items must be in Id order because each one consumes reputation left over by the earlier
          // ones in its race.
          for (var i = 0; i < JinDi.Items.Count; i++)
          {
-            bool sortFinished = false;
+            bool swapped = false;
             for (var j = 1; j < JinDi.Items.Count; j++)
             {
                if (JinDi.Items[j - 1].Id > JinDi.Items[j].Id)
@@ -508,10 +508,10 @@ namespace DorraTec.Data
                   var swap = JinDi.Items[j];
                   JinDi.Items[j] = JinDi.Items[j - 1];
                   JinDi.Items[j - 1] = swap;
-                  sortFinished = true;
+                  swapped = true;
                }
             }
-            if (!sortFinished)
+            if (!swapped)
             {
                break;
             }
